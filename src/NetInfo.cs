@@ -1,0 +1,5 @@
+public class NetInfo
+{
+    public string code;
+    public string msg;
+}
