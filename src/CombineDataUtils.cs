@@ -61,10 +61,10 @@ public class CombineDataUtils
                 CUtils.setSettingsNotificationImportant(JsonUtility.ToJson(dataInfo.settings.notification_important));
             }
             if(dataInfo.settings != null && dataInfo.settings.notification_challenge != null){
-                CUtils.setSettingsNotificationImportant(JsonUtility.ToJson(dataInfo.settings.notification_challenge));
+                CUtils.setSettingsNotificationChallenge(JsonUtility.ToJson(dataInfo.settings.notification_challenge));
             }
             if(dataInfo.settings != null && dataInfo.settings.notification_regular != null){
-                CUtils.setSettingsNotificationImportant(JsonUtility.ToJson(dataInfo.settings.notification_regular));
+                CUtils.setSettingsNotificationRegular(JsonUtility.ToJson(dataInfo.settings.notification_regular));
             }
 
             if(dataInfo.settings != null && dataInfo.settings.userPath != null){

@@ -6,8 +6,8 @@ public abstract class NetBase : MonoBehaviour
 {
     protected System.Action onLoadFinished;
     WWW request;
-    protected int SUCCESS = 1;
-    protected int FAILED = 0;
+    protected const int SUCCESS = 1;
+    protected const int FAILED = 0;
     bool hasResult;
 
     protected void loadData(string url)

@@ -7,7 +7,7 @@ using Bravivio;
 /// <summary>
 /// 从联网获取关卡数据
 /// </summary>
-public class NetWord : NetBase
+public partial class NetWord : NetBase
 {
 
     public const int WORD_TYPE_DIC = 1;

@@ -1,60 +1,6 @@
 using System;
 using UnityEngine;
 
-#region Interface
-
-public interface IAdsInterstitialHandle
-{
-    Action OnInterstitialClosed { get; set; }
-
-    Action OnInterstitialClicked { get; set; }
-
-    bool IsInterstitialLoaded();
-    void LoadInterstitial();
-    bool ShowInterstitial();
-    void DestoryInterstitial();
-}
-
-public interface IAdsRewardVideoHandle
-{
-
-    Action OnRewardVideoClose { get; set; }
-
-    Action OnRewardVideoComplete { get; set; }
-
-    Action OnRewardVideoClicked { get; set; }
-
-    bool IsRewardVideoLoaded();
-    void LoadRewardedVideo();
-
-    bool ShowRewardVideo();
-    void DestoryRewardVideo();
-}
-
-public interface IAdsBannerHandle
-{
-
-    Action<bool> OnBannerLoadResult { get; set; }
-
-    Action OnBannerRemoved { get; set; }
-
-    Action OnBannerClicked { get; set; }
-
-    bool IsBannerLoaded();
-
-    void LoadAndShowBanner();
-
-    void HideBanner();
-
-    void ReshowBanner();
-
-    bool IsBannerShowing();
-
-    void DestoryBanner();
-
-}
-
-#endregion
 
 /// <summary>
 /// Singleton bridge to the Java ad adapter. The adapter answers through the public On* methods,

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ConfigController : MonoBehaviour
+{
+    public static GameConfig Config;
+    public GameConfig config;
+
+    void Awake()
+    {
+        Config = config;
+    }
+}

@@ -1,0 +1,79 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Controller of the game page, which plays a level (page type 1) or the daily challenge (2).
+/// </summary>
+public class MainController : BaseController
+{
+    public static MainController instance;
+    private static int pageType = 1;
+
+    public bool isGameComplete;
+    public GameObject normalPage, challengePage;
+    public Button[] buttons;
+    public GameObject themeRedDot;
+    public LevelShareHelper levelShareHelper;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        instance = this;
+        if (normalPage != null) normalPage.SetActive(isNormalState());
+        if (challengePage != null) challengePage.SetActive(!isNormalState());
+    }
+
+    void OnDestroy()
+    {
+        if (instance == this) instance = null;
+    }
+
+    public static void setPageType(int type)
+    {
+        pageType = type;
+    }
+
+    public static int getPageType()
+    {
+        return pageType;
+    }
+
+    public static bool isNormalState()
+    {
+        return pageType != 2;
+    }
+
+    public void disableButtons()
+    {
+        if (buttons == null) return;
+        foreach (Button button in buttons)
+        {
+            if (button != null) button.interactable = false;
+        }
+    }
+
+    public static void CloseRedDot()
+    {
+        if (instance != null && instance.themeRedDot != null)
+        {
+            instance.themeRedDot.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// The chapter-clear share: a picture of the finished board with the chapter text.
+    /// </summary>
+    public static void OnChapterShareClick()
+    {
+        if (instance != null && instance.levelShareHelper != null)
+        {
+            instance.levelShareHelper.SetIsDailyChallenge(false);
+            instance.levelShareHelper.OnShare();
+        }
+        else
+        {
+            ShareUtil.ShareNative("I have finished a chapter in Word Zoo. Come and play with me. #Word Zoo"
+                + "https://app.appsflyer.com/com.solvario.wordzoo?pid=share&c=fulfill_level", string.Empty, string.Empty, string.Empty);
+        }
+    }
+}

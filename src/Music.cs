@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class Music : MonoBehaviour
+{
+    private static Music _instance;
+    public static Music instance { get { return Singleton.Get(ref _instance); } }
+
+    public bool isPaused { get; private set; }
+
+    void Awake()
+    {
+        _instance = this;
+    }
+
+    public void pause()
+    {
+        isPaused = true;
+        AudioSource source = GetComponent<AudioSource>();
+        if (source != null) source.Pause();
+        Debug.Log("Music paused");
+    }
+
+    public void resume()
+    {
+        isPaused = false;
+        AudioSource source = GetComponent<AudioSource>();
+        if (source != null) source.Play();
+        Debug.Log("Music resumed");
+    }
+}

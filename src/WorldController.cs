@@ -1,0 +1,4 @@
+public static class WorldController
+{
+    public static string pageFrom = "0";
+}

@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// Base of the tests: one data folder for the run, emptied before each test, and a fresh engine.
+public abstract class GameTest : IDisposable
+{
+    protected static readonly string Data = Path.Combine(Path.GetTempPath(), "gametests-" + Environment.ProcessId);
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    protected GameTest()
+    {
+        if (Directory.Exists(Data)) Directory.Delete(Data, true);
+        Directory.CreateDirectory(Data);
+        Environment.SetEnvironmentVariable("UNITY_DATA", Data);
+        Environment.SetEnvironmentVariable("UNITY_OFFLINE", null);
+        Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+        Environment.SetEnvironmentVariable("FB_USER_ID", null);
+        Engine.Reset();
+        Console.SetOut(output);
+    }
+
+    /// What the game and the stand-ins printed so far.
+    protected string Output => output.ToString();
+
+    protected static T Make<T>(string name = null) where T : Component
+    {
+        return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+    }
+
+    public virtual void Dispose()
+    {
+        Console.SetOut(console);
+        Engine.Reset();
+    }
+}
