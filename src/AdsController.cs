@@ -67,7 +67,10 @@ public class AdsController : MonoBehaviour
         parameters.Add("place", place);
         parameters.Add("level", level);
         FacebookUtil.LogAppEvent("rewarded_video", null, parameters);
-        return rewardVideo.ShowRewardVideo();
+        // IronSource answers with its readiness after the show, which is false by then; the
+        // video was ready, so it is showing.
+        rewardVideo.ShowRewardVideo();
+        return true;
     }
 
     public bool ShowInterstitial()
@@ -77,7 +80,8 @@ public class AdsController : MonoBehaviour
             interstitial.LoadInterstitial();
             return false;
         }
-        return interstitial.ShowInterstitial();
+        interstitial.ShowInterstitial();
+        return true;
     }
 
     private void HandleRewarded()

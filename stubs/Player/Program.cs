@@ -103,6 +103,8 @@ class Cut : JsonConverter
 static class Program
 {
     const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+    // Static members are reached as public API only.
+    const BindingFlags Pub = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static readonly object None = new object();
     static readonly Type[] types = new[] { typeof(NetManager).Assembly, typeof(GameObject).Assembly }.SelectMany(a => a.GetTypes()).ToArray();
@@ -192,9 +194,9 @@ static class Program
                     var t = FindType(p[..d]);
                     var n = p[(d + 1)..];
                     var args = a.Skip(1).ToList();
-                    if (Hier(t).Any(b => b.GetMethods(All).Any(x => x.Name == n))) Show(Call(t, null, n, args, true));
-                    else if (args.Count == 0) Show(Get(Member(t, n), null));
-                    else if (args.Count == 1) Set(Member(t, n), null, args[0]);
+                    if (Hier(t).Any(b => b.GetMethods(Pub).Any(x => x.Name == n))) Show(Call(t, null, n, args, true));
+                    else if (args.Count == 0) Show(Get(Member(t, n, Pub), null));
+                    else if (args.Count == 1) Set(Member(t, n, Pub), null, args[0]);
                     else throw new Exception("one value expected");
                     break;
                 }
@@ -322,8 +324,8 @@ static class Program
         return (c, t, p[(b + 1)..]);
     }
 
-    static MemberInfo Member(Type t, string n) =>
-        Hier(t).Select(b => (MemberInfo)b.GetField(n, All) ?? b.GetProperty(n, All)).FirstOrDefault(m => m != null)
+    static MemberInfo Member(Type t, string n, BindingFlags flags = All) =>
+        Hier(t).Select(b => (MemberInfo)b.GetField(n, flags) ?? b.GetProperty(n, flags)).FirstOrDefault(m => m != null)
         ?? throw new Exception($"{t.Name} has no field or property {n}");
 
     static object Get(MemberInfo m, object o) => m is FieldInfo f ? f.GetValue(o) : ((PropertyInfo)m).GetValue(o);
@@ -341,7 +343,7 @@ static class Program
 
     static object Call(Type t, object target, string name, List<object> args, bool statics)
     {
-        var ms = Hier(t).SelectMany(b => b.GetMethods(All))
+        var ms = Hier(t).SelectMany(b => b.GetMethods(statics ? Pub : All))
             .Where(m => m.Name == name && (m.IsStatic || !statics) && !m.IsGenericMethodDefinition)
             .OrderBy(m => m.GetParameters().Length != args.Count).ToList();
         if (ms.Count == 0) throw new Exception($"{t.Name} has no {(statics ? "static " : "")}method {name}");

@@ -1,14 +1,11 @@
-// Stand-in for the Unity IAP store: every purchase fails as unpaid unless a test calls SetPaid.
+// Stand-in for the Unity IAP store: every purchase fails as unpaid unless a test's own call pays for the next one.
 namespace UnityEngine.Purchasing
 {
     public static class Store
     {
-        static bool paid;
         static int payNext;
 
-        public static void SetPaid(bool value) { paid = value; }
-
-        public static void PayNext() { payNext++; }
+        internal static void PayNext() { payNext++; }
 
         public static bool Buy(string productId)
         {
@@ -17,7 +14,7 @@ namespace UnityEngine.Purchasing
                 payNext--;
                 return true;
             }
-            return paid;
+            return false;
         }
 
         public static void Restore()
