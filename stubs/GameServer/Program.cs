@@ -21,11 +21,19 @@ app.Map("/{**path}", async (HttpContext ctx) =>
     if (ctx.Request.HasFormContentType)
         foreach (var f in await ctx.Request.ReadFormAsync()) p[f.Key] = f.Value.ToString();
     var name = (ctx.Request.Path.Value ?? "").TrimEnd('/').Split('/')[^1];
+    if (name.EndsWith(".png"))
+    {
+        Console.WriteLine($"{ctx.Request.Method} {name} 200");
+        ctx.Response.ContentType = "image/png";
+        await ctx.Response.Body.WriteAsync(Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAADklEQVR4nGP4DwYMEAoAU7oL9ZisIGcAAAAASUVORK5CYII="));
+        return;
+    }
     int status;
     JsonObject body;
     lock (gate) (status, body) = Handle(name, p);
     var code = body["code"]?.ToString();
-    Console.WriteLine($"{ctx.Request.Method} {name} {status}" + (code == "200" ? "" : " code=" + code));
+    Console.WriteLine($"{ctx.Request.Method} {name} {status}" + (code == "200" ? "" : " code=" + code) + (body["msg"]?.ToString() is string m && m != "ok" ? " " + m : "")
+        + (ctx.Request.HasFormContentType ? " " + string.Join("&", p.Select(kv => kv.Key + "=" + kv.Value)) : ""));
     ctx.Response.StatusCode = status;
     ctx.Response.ContentType = "application/json";
     await ctx.Response.WriteAsync(body.ToJsonString());
