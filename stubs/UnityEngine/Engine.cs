@@ -85,7 +85,7 @@ public static partial class Engine
         while (starts.Count > 0)
         {
             var b = starts[0]; starts.RemoveAt(0); b._queued = false;
-            if (b._dead || !b._on || b._started) continue;
+            if (b._dead || !b._on || b._started || Doomed(b)) continue;
             b._started = true;
             Send(b, "Start", Array.Empty<object>());
         }
@@ -252,6 +252,13 @@ public static partial class Engine
     }
 
     internal static void StopAll(MonoBehaviour b) { foreach (var c in cos) if (c.owner == b) c.done = true; }
+
+    static bool Doomed(MonoBehaviour b)
+    {
+        bool D(Object o) => doomed.Exists(d => ReferenceEquals(d.o, o) && d.at == double.NegativeInfinity);
+        for (Transform t = b._go._tr; t != null; t = t._parent) if (D(t._go)) return true;
+        return D(b);
+    }
 
     internal static void DestroyLater(Object o, float t)
     {
