@@ -21,6 +21,7 @@ public class ExtraWordUtil
                     {
                         List<string> listExtraWord = new List<string>(extraWordList);
                         listExtraWord.Add("u");
+                        listExtraWord.Sort(string.Compare);
                         extraWordList = listExtraWord.ToArray();
                     }
                 }

@@ -94,7 +94,7 @@ public partial class RenderTexture : Texture
 public partial class Sprite : Object
 {
     public Texture2D texture { get; private set; }
-    public Rect rect { get; private set; }
+    [Newtonsoft.Json.JsonProperty] public Rect rect { get; private set; }
     public Vector2 pivot { get; private set; }
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, _name = texture?.name ?? "" };
 }
