@@ -112,7 +112,7 @@ public static partial class Engine
 
     public static void Reset()
     {
-        foreach (var g in all.ToArray()) if (g._tr._parent == null) Kill(g);
+        for (int pass = 0; pass < 3 && all.Count > 0; pass++) foreach (var g in all.ToArray()) if (g._tr._parent == null) Kill(g);
         all.Clear(); behaviours.Clear(); cos.Clear(); invokes.Clear(); starts.Clear(); doomed.Clear();
         Time.t = Time.ut = 0; Time.frameCount = 0; Time.timeScale = 1;
         Input.Clear();
