@@ -57,9 +57,10 @@ public class FBLoginManager : MonoBehaviour {
                 parameters.Add("result", "success");
                 FacebookUtil.LogAppEvent("facebook_Login", parameters:parameters);
                 DialogController.instance.ShowDialog(DialogType.Loading, DialogShow.OVER_CURRENT, string.Empty);
-                gameObject.AddComponent<NetDataSync>().loadData(() =>
+                NetDataSync sync = gameObject.AddComponent<NetDataSync>();
+                sync.loadData(() =>
                 {
-                    if (gameObject.GetComponent<NetDataSync>().localIsNew) {
+                    if (sync.localIsNew) {
                         NetDataSync.post(this, onSyncFinish);
                     } else {
                         onSyncFinish();
