@@ -10,12 +10,15 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class LoginAdsNotificationTests : GameTest
+// The server stand-in, started on a free loopback port when a test first needs it, stopped after the class.
+public class GameServerFixture : IDisposable
 {
-    static readonly Lazy<string> server = new Lazy<string>(StartServer);
+    Process p;
+    string url;
 
-    // The server stand-in, started once for the run on a free loopback port.
-    static string StartServer()
+    public string Url => url ??= Start();
+
+    string Start()
     {
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
@@ -23,19 +26,32 @@ public class LoginAdsNotificationTests : GameTest
         l.Stop();
         var root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
-        var p = Process.Start(new ProcessStartInfo("dotnet", $"run --project {root}/stubs/GameServer -- --urls http://127.0.0.1:{port}")
+        p = Process.Start(new ProcessStartInfo("dotnet", $"run --project {root}/stubs/GameServer -- --urls http://127.0.0.1:{port}")
         { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false });
         p.OutputDataReceived += (_, _) => { };
         p.ErrorDataReceived += (_, _) => { };
         p.BeginOutputReadLine();
         p.BeginErrorReadLine();
-        AppDomain.CurrentDomain.ProcessExit += (_, _) => { try { p.Kill(true); } catch (Exception) { } };
         for (var end = DateTime.Now.AddMinutes(3); ; System.Threading.Thread.Sleep(300))
         {
             try { new TcpClient("127.0.0.1", port).Dispose(); return "http://127.0.0.1:" + port; }
             catch (SocketException) { if (DateTime.Now > end || p.HasExited) throw; }
         }
     }
+
+    public void Dispose()
+    {
+        if (p == null) return;
+        p.Kill(true);
+        p.WaitForExit();
+    }
+}
+
+public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixture>
+{
+    readonly GameServerFixture server;
+
+    public LoginAdsNotificationTests(GameServerFixture server) { this.server = server; }
 
     public override void Dispose()
     {
@@ -131,7 +147,7 @@ public class LoginAdsNotificationTests : GameTest
     public void Login_PostsProgressOnlyWhenLocalIsNewer()
     {
         string user = "u" + Guid.NewGuid().ToString("N");
-        Environment.SetEnvironmentVariable("http_proxy", server.Value);
+        Environment.SetEnvironmentVariable("http_proxy", server.Url);
         Environment.SetEnvironmentVariable("FB_USER_ID", user);
         Engine.Reset();
         var home = FbButton<ButtonFbHome>();
