@@ -195,6 +195,10 @@ public class LocalNotification
 	/// </summary>
 	public static void setupNotificationChallenge(long delay)
 	{
+		using (AndroidJavaClass clazz = new AndroidJavaClass(alarmHelperName))
+		{
+			clazz.CallStatic("setupChallengeNotify", delay);
+		}
 	}
 	
 	
@@ -211,6 +215,10 @@ public class LocalNotification
 	/// </summary>
 	public static void setupNotificationRegular(long delay, string content)
 	{
+		using (AndroidJavaClass clazz = new AndroidJavaClass(alarmHelperName))
+		{
+			clazz.CallStatic("setupRegularNotify", delay, content);
+		}
 	}
 	
 	

@@ -138,7 +138,7 @@ namespace UnityEngine
         static Notifications N => DOTweenComponent.State<Notifications>();
 
         static readonly Dictionary<string, string> Signatures = ("setupNormalNotify1:JSS setupNormalNotify2:JII setupNormalNotify3:J setupNormalNotify4:JS " +
-            "setupImportantNotify1:J setupImportantNotify2:JSS cancelNormalNotify1: cancelNormalNotify2: cancelNormalNotify3: cancelNormalNotify4: " +
+            "setupImportantNotify1:J setupImportantNotify2:JSS setupChallengeNotify:J setupRegularNotify:JS cancelNormalNotify1: cancelNormalNotify2: cancelNormalNotify3: cancelNormalNotify4: " +
             "cancelAllNormalNotify: cancelImportantNotify1: cancelImportantNotify2: cancelAllImportantNotify: getEventStringAndClear: getShouldEnterLevelAnClear:")
             .Split(' ').ToDictionary(s => s.Split(':')[0], s => s.Split(':')[1]);
 
@@ -175,7 +175,7 @@ namespace UnityEngine
             var n = N;
             if (m == "getEventStringAndClear") { var e = n.events; n.events = ""; return e; }
             if (m == "getShouldEnterLevelAnClear") { var b = n.enter; n.enter = false; return b; }
-            if (m.StartsWith("setup")) n.scheduled[m] = a;
+            if (m.StartsWith("setup")) n.scheduled[m == "setupRegularNotify" ? m + "@" + a[0] : m] = a;
             else if (m.StartsWith("cancelAll"))
                 foreach (var k in n.scheduled.Keys.Where(k => k.StartsWith("setup" + m.Substring(9, m.Length - 15))).ToList()) n.scheduled.Remove(k);
             else n.scheduled.Remove("setup" + m.Substring(6));

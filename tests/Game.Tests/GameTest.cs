@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -20,8 +21,14 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
         Environment.SetEnvironmentVariable("FB_USER_ID", null);
         Engine.Reset();
+        // Purchase reports a former test left queued would hold the queue: the engine no longer runs them.
+        var reports = typeof(PurchasePostManager);
+        ((System.Collections.IList)reports.GetField("datas", Hidden).GetValue(null)).Clear();
+        reports.GetField("isRunning", Hidden).SetValue(null, false);
         Console.SetOut(output);
     }
+
+    const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;
 
     /// What the game and the stand-ins printed so far.
     protected string Output => output.ToString();

@@ -1,51 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-
-// The server stand-in, started on a free loopback port when a test first needs it, stopped after the class.
-public class GameServerFixture : IDisposable
-{
-    Process p;
-    string url;
-
-    public string Url => url ??= Start();
-
-    string Start()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        var root = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
-        p = Process.Start(new ProcessStartInfo("dotnet", $"run --project {root}/stubs/GameServer -- --urls http://127.0.0.1:{port}")
-        { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false });
-        p.OutputDataReceived += (_, _) => { };
-        p.ErrorDataReceived += (_, _) => { };
-        p.BeginOutputReadLine();
-        p.BeginErrorReadLine();
-        for (var end = DateTime.Now.AddMinutes(3); ; System.Threading.Thread.Sleep(300))
-        {
-            try { new TcpClient("127.0.0.1", port).Dispose(); return "http://127.0.0.1:" + port; }
-            catch (SocketException) { if (DateTime.Now > end || p.HasExited) throw; }
-        }
-    }
-
-    public void Dispose()
-    {
-        if (p == null) return;
-        p.Kill(true);
-        p.WaitForExit();
-    }
-}
 
 public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixture>
 {

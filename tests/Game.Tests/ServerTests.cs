@@ -41,6 +41,8 @@ public sealed class GameServerFixture : IDisposable
         Environment.SetEnvironmentVariable("http_proxy", url);
     }
 
+    public string Url => url;
+
     /// The request lines the server logged since the last call.
     public List<string> Requests()
     {
