@@ -52,7 +52,7 @@ public class NetManager : MonoBehaviour
         DateTime dateTime;
         DateTimeFormatInfo dtFormat = new DateTimeFormatInfo();
         dtFormat.ShortDatePattern = "yyyyMMdd";
-        dateTime = Convert.ToDateTime(time, dtFormat);
+        dateTime = DateTime.ParseExact(time, dtFormat.ShortDatePattern, dtFormat);
         return dateTime;
     }
 

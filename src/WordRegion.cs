@@ -33,6 +33,7 @@ public class WordRegion : MonoBehaviour
         var lines = gameObject.GetComponentsInChildren<LineWord>().Take(lineCount).ToList();
         while (lines.Count < lineCount) lines.Add(Child<LineWord>("Line" + lines.Count));
         string[] progress = DailyChallenge.GetChallengeProgress() ?? new string[0];
+        if (progress.Length == 0) Prefs.challengeProgress = Prefs.challengeHintProgress = Prefs.challengeHintTotalNum = 0;
         for (int i = 0; i < lines.Count; i++)
         {
             lines[i].SetCellCount(item.word.Length);
@@ -46,6 +47,7 @@ public class WordRegion : MonoBehaviour
 
     public void CheckAnswer(string word)
     {
+        if (MainController.instance != null && MainController.instance.isGameComplete) return;
         textPreview.SetText(word);
         challenge.checkChallengeAnswer(word);
     }
