@@ -21,11 +21,21 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
         Environment.SetEnvironmentVariable("FB_USER_ID", null);
         Engine.Reset();
-        // Purchase reports a former test left queued would hold the queue: the engine no longer runs them.
+        // The game's static state that outlives a scene: the page type, the cached word lists, and
+        // purchase reports a former test left queued (the engine no longer runs them).
+        MainController.setPageType(1);
+        ForgetWordLists();
         var reports = typeof(PurchasePostManager);
         ((System.Collections.IList)reports.GetField("datas", Hidden).GetValue(null)).Clear();
         reports.GetField("isRunning", Hidden).SetValue(null, false);
         Console.SetOut(output);
+    }
+
+    /// The cached level and challenge lists load again, from the cache in the data folder or the shipped data.
+    protected static void ForgetWordLists()
+    {
+        typeof(Bravivio.Utils).GetField("wordList", Hidden).SetValue(null, null);
+        typeof(ChallengeUtil).GetField("wordList", Hidden).SetValue(null, null);
     }
 
     const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;

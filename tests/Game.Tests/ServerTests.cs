@@ -86,11 +86,9 @@ public class ServerTests : GameTest, IClassFixture<GameServerFixture>
         Fresh();
     }
 
-    // The cached level and challenge lists reload from the shipped data (the data folder is new).
     static void Fresh()
     {
-        typeof(Utils).GetField("wordList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        typeof(ChallengeUtil).GetField("wordList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        ForgetWordLists();
         MessageManager.inboxTip = MessageManager.settingTip = false;
         CombineDataUtils.notice = null;
     }
