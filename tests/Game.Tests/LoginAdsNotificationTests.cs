@@ -403,6 +403,27 @@ public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixtu
         if (normal == NotifyType.Normal_2) Assert.Equal(new object[] { 2, 3 }, n["setupNormalNotify2"].Skip(1));
     }
 
+    [Theory]
+    [InlineData(true, "ON,ON", false, 14, 1)]
+    [InlineData(true, "OFF,ON", false, 7, 1)]
+    [InlineData(true, "OFF,OFF", true, 0, 0)]
+    [InlineData(false, "ON,ON", false, 0, 0)]
+    public void Notifications_RegularWeekAndChallengeReminder(bool enabled, string switchers, bool enteredToday, int regular, int challenge)
+    {
+        CUtils.setNotificationEnable(enabled);
+        CUtils.setSettingsNotificationRegular("{\"timeX\":12,\"timeY\":20,\"switchers\":\"" + switchers + "\"}");
+        CUtils.setSettingsNotificationChallenge("{\"starttime\":0,\"endtime\":24,\"frequency\":3,\"switcher\":\"ON\"}");
+        if (enteredToday) Prefs.lastEnterChallengeTime = NetManager.getDayTime();
+        AndroidJavaClass.notifications.Clear();
+
+        LocalNotificationManager.updateNotificationRegular();
+        LocalNotificationManager.updateNotificationChallenge();
+        var n = AndroidJavaClass.notifications;
+        Assert.Equal(regular, n.Keys.Count(k => k.StartsWith("setupRegularNotify@")));
+        Assert.Equal(challenge, n.Keys.Count(k => k == "setupChallengeNotify"));
+        if (challenge == 1) Assert.Equal(3 * 3600000L, (long)n["setupChallengeNotify"][0]);
+    }
+
     [Fact]
     public void Notifications_EventsAndEnterLevelFromTheHelper()
     {
