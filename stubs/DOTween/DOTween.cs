@@ -60,7 +60,7 @@ namespace DG.Tweening.Core
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, OutExpo, OutBack, OutElastic }
+    public enum Ease { Linear, OutQuad, OutExpo, OutBack, OutElastic }
 
     public class Tween
     {
@@ -113,8 +113,6 @@ namespace DG.Tweening
             switch (e)
             {
                 case Ease.Linear: return p;
-                case Ease.InQuad: return p * p;
-                case Ease.InOutQuad: return p < 0.5f ? 2 * p * p : 1 - 2 * (1 - p) * (1 - p);
                 case Ease.OutExpo: return p >= 1 ? 1 : 1 - (float)Math.Pow(2, -10 * p);
                 case Ease.OutBack: { float q = p - 1; return q * q * (2.70158f * q + 1.70158f) + 1; }
                 case Ease.OutElastic: return p <= 0 || p >= 1 ? p : (float)(Math.Pow(2, -10 * p) * Math.Sin((p * 10 - 0.75) * 2 * Math.PI / 3) + 1);
@@ -187,14 +185,12 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static Vector3 L(Vector3 a, Vector3 b, float p) => new Vector3(a.x + (b.x - a.x) * p, a.y + (b.y - a.y) * p, a.z + (b.z - a.z) * p);
-
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
-            new Tweener(t, duration, () => { var s = t.localScale; return p => t.localScale = L(s, endValue, p); });
+            new Tweener(t, duration, () => { var s = t.localScale; return p => t.localScale = s + (endValue - s) * p; });
 
         public static Tweener DOScale(this Transform t, float endValue, float duration) => t.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
-        public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOMoveX(this Transform t, float endValue, float duration) =>
             new Tweener(t, duration, () =>
             {
                 float s = t.position.x;
@@ -202,7 +198,6 @@ namespace DG.Tweening
                 {
                     var v = t.position;
                     v.x = s + (endValue - s) * p;
-                    if (snapping) v.x = (float)Math.Round(v.x);
                     t.position = v;
                 };
             });
