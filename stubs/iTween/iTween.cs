@@ -7,7 +7,7 @@ using DG.Tweening;
 public static class iTween
 {
     public enum LoopType { none, loop }
-    public enum EaseType { easeInQuad, easeOutQuad, easeInOutQuad, easeOutExpo, linear, easeOutBack, easeOutElastic }
+    public enum EaseType { linear, easeOutBack }
 
     public static Hashtable Hash(params object[] args)
     {
@@ -20,8 +20,8 @@ public static class iTween
     {
         var t = target.transform;
         var s = t.localScale;
-        var e = To(a, a["scale"] is Vector3 v ? v : s);
-        return p => t.localScale = L(s, e, p);
+        var e = a["scale"] is Vector3 v ? v : s;
+        return p => t.localScale = s + (e - s) * p;
     });
 
     public static void MoveTo(GameObject target, Hashtable args) => Launch(target, args, null, (a, tw) =>
@@ -29,12 +29,12 @@ public static class iTween
         var t = target.transform;
         bool local = a["islocal"] is bool b && b;
         var cur = local ? t.localPosition : t.position;
-        var pts = a["path"] as Vector3[] ?? new[] { To(a, a["position"] is Vector3 v ? v : cur) };
+        var pts = a["path"] as Vector3[] ?? new[] { a["position"] is Vector3 v ? v : cur };
         var path = new Vector3[pts.Length + 1];
         path[0] = cur;
         pts.CopyTo(path, 1);
         float len = 0;
-        for (int i = 1; i < path.Length; i++) len += Dist(path[i - 1], path[i]);
+        for (int i = 1; i < path.Length; i++) len += Vector3.Distance(path[i - 1], path[i]);
         if (a["speed"] != null) tw.duration = len / F(a["speed"]);
         return p =>
         {
@@ -42,8 +42,8 @@ public static class iTween
             var at = path[path.Length - 1];
             for (int i = 1; i < path.Length; i++)
             {
-                float seg = Dist(path[i - 1], path[i]);
-                if (d <= seg && seg > 0) { at = L(path[i - 1], path[i], d / seg); break; }
+                float seg = Vector3.Distance(path[i - 1], path[i]);
+                if (d <= seg && seg > 0) { at = path[i - 1] + (path[i] - path[i - 1]) * (d / seg); break; }
                 d -= seg;
             }
             if (local) t.localPosition = at; else t.position = at;
@@ -94,15 +94,5 @@ public static class iTween
         };
     }
 
-    static Vector3 To(Hashtable a, Vector3 v)
-    {
-        if (a["x"] != null) v.x = F(a["x"]);
-        if (a["y"] != null) v.y = F(a["y"]);
-        if (a["z"] != null) v.z = F(a["z"]);
-        return v;
-    }
-
     static float F(object o) => Convert.ToSingle(o);
-    static float Dist(Vector3 a, Vector3 b) => (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
-    static Vector3 L(Vector3 a, Vector3 b, float p) => new Vector3(a.x + (b.x - a.x) * p, a.y + (b.y - a.y) * p, a.z + (b.z - a.z) * p);
 }
