@@ -1,7 +1,6 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): login succeeds as $FB_USER_ID or is cancelled; app events are printed.
+// Stand-in for the Facebook SDK (Facebook.Unity): login succeeds as $FB_USER_ID or is cancelled.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using DG.Tweening.Core;
 
@@ -9,25 +8,11 @@ namespace Facebook.Unity
 {
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public interface IResult
-    {
-        string Error { get; }
-        bool Cancelled { get; }
-        string RawResult { get; }
-    }
+    public interface IResult { }
 
-    public interface ILoginResult : IResult
-    {
-        AccessToken AccessToken { get; }
-    }
+    public interface ILoginResult : IResult { }
 
-    class LoginResult : ILoginResult
-    {
-        public string Error { get; set; }
-        public bool Cancelled { get; set; }
-        public string RawResult { get; set; }
-        public AccessToken AccessToken { get; set; }
-    }
+    class LoginResult : ILoginResult { }
 
     public class AccessToken
     {
@@ -40,13 +25,8 @@ namespace Facebook.Unity
         }
 
         public string UserId { get; }
-        public IEnumerable<string> Permissions { get; }
 
-        internal AccessToken(string userId, IEnumerable<string> permissions)
-        {
-            UserId = userId;
-            Permissions = permissions?.ToList() ?? new List<string>();
-        }
+        internal AccessToken(string userId) => UserId = userId;
     }
 
     public static class FB
@@ -62,23 +42,13 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
             string id = Environment.GetEnvironmentVariable("FB_USER_ID");
-            var r = new LoginResult();
-            if (string.IsNullOrEmpty(id)) { r.Cancelled = true; r.RawResult = "{\"cancelled\":true}"; }
-            else { r.AccessToken = new AccessToken(id, permissions); r.RawResult = "{\"user_id\":\"" + id + "\"}"; }
+            var token = string.IsNullOrEmpty(id) ? null : new AccessToken(id);
             DOTweenComponent.Later(() =>
             {
-                AccessToken.CurrentAccessToken = r.AccessToken;
-                Debug.Log(r.Cancelled ? "[Facebook] login cancelled" : "[Facebook] login ok " + id);
-                callback?.Invoke(r);
+                AccessToken.CurrentAccessToken = token;
+                Debug.Log(token == null ? "[Facebook] login cancelled" : "[Facebook] login ok " + id);
+                callback?.Invoke(new LoginResult());
             });
         }
-
-        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null) =>
-            Debug.Log("[Facebook] event " + logEvent + (valueToSum.HasValue ? " " + valueToSum.Value : "") + " " + Fmt(parameters));
-
-        public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null) =>
-            Debug.Log("[Facebook] purchase " + logPurchase + " " + currency + " " + Fmt(parameters));
-
-        static string Fmt(Dictionary<string, object> d) => "{" + string.Join(", ", (d ?? new Dictionary<string, object>()).Select(kv => kv.Key + "=" + kv.Value)) + "}";
     }
 }
