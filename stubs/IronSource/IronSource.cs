@@ -5,19 +5,12 @@ using DG.Tweening.Core;
 
 public class IronSourceError
 {
-    readonly int code;
     readonly string description;
-    public IronSourceError(int code, string description) { this.code = code; this.description = description; }
-    public int getCode() => code;
+    public IronSourceError(string description) => this.description = description;
     public string getDescription() => description;
 }
 
-public class IronSourcePlacement
-{
-    readonly string name;
-    public IronSourcePlacement(string placementName) => name = placementName;
-    public string getPlacementName() => name;
-}
+public class IronSourcePlacement { }
 
 public interface IronSourceIAgent
 {
@@ -75,7 +68,7 @@ public class IronSourceEvents : MonoBehaviour
         {
             if (!S.ready)
             {
-                Raise(() => onInterstitialAdShowFailedEvent, new IronSourceError(509, "Show Fail - No ads to show"), 1);
+                Raise(() => onInterstitialAdShowFailedEvent, new IronSourceError("Show Fail - No ads to show"), 1);
                 return;
             }
             S.ready = false;
@@ -91,7 +84,7 @@ public class IronSourceEvents : MonoBehaviour
             if (S.videoShowing) return;
             S.videoShowing = true;
             Debug.Log("[IronSource] showRewardedVideo");
-            Raise(() => onRewardedVideoAdRewardedEvent, new IronSourcePlacement("DefaultRewardedVideo"), 1);
+            Raise(() => onRewardedVideoAdRewardedEvent, new IronSourcePlacement(), 1);
             DOTweenComponent.Later(() => S.videoShowing = false, 2);
             Raise(() => onRewardedVideoAdClosedEvent, 2);
         }
