@@ -6,14 +6,12 @@ namespace PathologicalGames
 {
     public class SpawnPool : MonoBehaviour
     {
-        public string poolName = "";
         public Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         int count;
 
         void Awake()
         {
-            if (poolName == "") poolName = name.Replace("Pool", "");
-            PoolManager.Pools[poolName] = this;
+            PoolManager.Pools[name.Replace("Pool", "")] = this;
         }
 
         public void Add(GameObject prefab) => prefabs[prefab.name] = prefab;
@@ -40,7 +38,6 @@ namespace PathologicalGames
                     var go = new GameObject(poolName + "Pool");
                     Object.DontDestroyOnLoad(go);
                     p = go.AddComponent<SpawnPool>();
-                    base[poolName] = p;
                 }
                 return p;
             }
