@@ -286,12 +286,10 @@ static class Program
 
     public static bool Plain(Type t) => t.IsValueType && t.Assembly == typeof(GameObject).Assembly && t.GetMethod("ToString", System.Type.EmptyTypes)?.DeclaringType == t;
 
-    static IEnumerable<GameObject> Objects() => GameObject.FindAll();
-
     static GameObject Find(string n)
     {
         int d = n.IndexOf('/');
-        var go = Objects().LastOrDefault(g => g != null && g.name == (d < 0 ? n : n[..d]));
+        var go = GameObject.FindAll().LastOrDefault(g => g != null && g.name == (d < 0 ? n : n[..d]));
         if (go == null || d < 0) return go;
         var c = go.transform.Find(n[(d + 1)..]);
         return c == null ? null : c.gameObject;
@@ -319,9 +317,13 @@ static class Program
         if (a < 0 || a == b) throw new Exception("NAME.TYPE.MEMBER expected");
         var go = Obj(p[..a]);
         var t = FindType(p[(a + 1)..b]);
+        return (Comp(go, t), t, p[(b + 1)..]);
+    }
+
+    static object Comp(GameObject go, Type t)
+    {
         object c = t.IsInstanceOfType(go) ? go : go.GetComponent(t);
-        if ((c as UnityEngine.Object) == null) throw new Exception($"no {t.Name} on {go.name}");
-        return (c, t, p[(b + 1)..]);
+        return (c as UnityEngine.Object) != null ? c : throw new Exception($"no {t.Name} on {go.name}");
     }
 
     static MemberInfo Member(Type t, string n, BindingFlags flags = All) =>
@@ -411,12 +413,7 @@ static class Program
         int d = w.IndexOf('.');
         var go = Obj(d < 0 ? w[1..] : w[1..d]);
         object o = go;
-        if (d >= 0)
-        {
-            var ct = FindType(w[(d + 1)..]);
-            o = ct.IsInstanceOfType(go) ? go : go.GetComponent(ct);
-            if ((o as UnityEngine.Object) == null) throw new Exception($"no {ct.Name} on {go.name}");
-        }
+        if (d >= 0) o = Comp(go, FindType(w[(d + 1)..]));
         else if (!t.IsInstanceOfType(o) && typeof(Component).IsAssignableFrom(t)) o = go.GetComponent(t);
         return (o as UnityEngine.Object) != null && t.IsInstanceOfType(o) ? o : throw new Exception($"{w} is not a {t.Name}");
     }
