@@ -119,8 +119,10 @@ JsonObject Rank(string uid)
     var all = new Dictionary<string, JsonObject>();
     foreach (var f in Load("friends").AsArray()) all[f["userId"].ToString()] = f.DeepClone().AsObject();
     foreach (var (id, u) in users)
-        all[id] = new JsonObject { ["userId"] = id, ["name"] = all.TryGetValue(id, out var f) ? f["name"]?.ToString() : id,
-            ["level"] = u["levelNo"].GetValue<int>(), ["picture"] = all.TryGetValue(id, out f) ? f["picture"]?.ToString() : "" };
+    {
+        if (!all.TryGetValue(id, out var f)) all[id] = f = new JsonObject { ["userId"] = id, ["name"] = id, ["picture"] = "" };
+        f["level"] = u["levelNo"].GetValue<int>();
+    }
     if (!all.ContainsKey(uid)) all[uid] = new JsonObject { ["userId"] = uid, ["name"] = uid, ["level"] = 1, ["picture"] = "" };
     var ranked = all.Values.OrderByDescending(x => x["level"].GetValue<int>()).ThenBy(x => x["userId"].ToString()).ToList();
     var rankList = new JsonArray();
