@@ -13,7 +13,6 @@ public static class CPlayerPrefs
 
     public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
     public static void DeleteKey(string key) { PlayerPrefs.DeleteKey(key); }
-    public static void Save() { PlayerPrefs.Save(); }
 
     public static void SetString(string key, string value)
     {

@@ -10,11 +10,6 @@ public class Dialog : MonoBehaviour
     private bool closed;
     private static int escapeFrame = -1;
 
-    public void SetFrom(string from)
-    {
-        this.from = from;
-    }
-
     protected virtual void Start()
     {
         // A dialog placed in the scene without the controller still counts as showing.
