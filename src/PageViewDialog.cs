@@ -5,30 +5,22 @@ using UnityEngine;
 public class PageViewDialog : Dialog
 {
     [SerializeField] protected PageView pageView;
-    public GameObject previousButton, nextButton;
+    public GameObject nextButton;
 
     protected override void Start()
     {
         base.Start();
         if (pageView == null) pageView = GetComponentInChildren<PageView>(true);
-        pageView.OnPageChanged += OnPageChanged;
-        OnPageChanged(pageView.currentPage);
     }
 
     public virtual void OnPageChanged(int page)
     {
-        if (previousButton != null) previousButton.SetActive(page > 0);
         if (nextButton != null) nextButton.SetActive(page < pageView.pages.Count - 1);
     }
 
     public void OnNextClick()
     {
         pageView.Next();
-    }
-
-    public void OnPreviousClick()
-    {
-        pageView.Previous();
     }
 }
 
@@ -49,11 +41,6 @@ public class PageView : MonoBehaviour
     public void Next()
     {
         SetPage(currentPage + 1);
-    }
-
-    public void Previous()
-    {
-        SetPage(currentPage - 1);
     }
 
     public void SetPage(int page)
