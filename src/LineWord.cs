@@ -42,9 +42,7 @@ public class LineWord : MonoBehaviour
 
     public void ShowAnswer(string word)
     {
-        SetCellCount(word.Length);
-        for (int i = 0; i < cells.Count; i++)
-            cells[i].SetLetter(i < word.Length ? word[i].ToString() : "*");
+        SetProgress(word);
         Debug.Log("Line " + name + ": " + answer);
     }
 
