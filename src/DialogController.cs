@@ -27,11 +27,6 @@ public class DialogController : MonoBehaviour
         _instance = this;
     }
 
-    void OnDestroy()
-    {
-        if (_instance == this) _instance = null;
-    }
-
     void Update()
     {
         // The use timer asks for the rating dialog; it waits until no other dialog is showing.
