@@ -14,17 +14,11 @@ public class CurrencyBallance : MonoBehaviour
     public Text balanceText;
     public GameObject currentGameObject;
     public bool useDefaultRubbyImg;
-    private int shownBalance = int.MinValue;
 
     void Awake()
     {
         _instance = this;
         if (balanceText == null) balanceText = GetComponentInChildren<Text>(true);
-    }
-
-    void Start()
-    {
-        UpdateBalance();
     }
 
     public void setCurrentShopItem(GameObject item)
@@ -35,14 +29,6 @@ public class CurrencyBallance : MonoBehaviour
 
     void Update()
     {
-        UpdateBalance();
-    }
-
-    public void UpdateBalance()
-    {
-        int balance = CurrencyController.GetBalance();
-        if (balance == shownBalance) return;
-        shownBalance = balance;
-        if (balanceText != null) balanceText.text = balance.ToString();
+        if (balanceText != null) balanceText.text = CurrencyController.GetBalance().ToString();
     }
 }
