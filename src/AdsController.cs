@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Drives the ads through the bridge of the platform: the HAWK adapter on Android, IronSource
-/// elsewhere (or when useIronSource is set), and turns its callbacks into OnAdRewarded/OnAdClosed.
+/// elsewhere, and turns its callbacks into OnAdRewarded/OnAdClosed.
 /// </summary>
 public class AdsController : MonoBehaviour
 {
@@ -19,7 +19,6 @@ public class AdsController : MonoBehaviour
 
     public event Action OnAdRewarded;
     public event Action OnAdClosed;
-    public bool useIronSource;
 
     private IAdsInterstitialHandle interstitial;
     private IAdsRewardVideoHandle rewardVideo;
@@ -28,7 +27,7 @@ public class AdsController : MonoBehaviour
     void Awake()
     {
         _instance = this;
-        if (Application.platform == RuntimePlatform.Android && !useIronSource)
+        if (Application.platform == RuntimePlatform.Android)
         {
             interstitial = HAWKAdsController.instance;
             rewardVideo = HAWKAdsController.instance;

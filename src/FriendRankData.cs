@@ -18,7 +18,6 @@ public class FriendRankData : NetInfo
     public class FriendRankItem
     {
         public string userId;
-        public string name;
         public string picture;
         public int level;
         public int num;
