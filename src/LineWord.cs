@@ -14,7 +14,6 @@ public class LineWord : MonoBehaviour
 
     void Awake()
     {
-        if (cells == null) cells = new List<Cell>();
         if (cells.Count == 0) cells.AddRange(gameObject.GetComponentsInChildren<Cell>());
     }
 
