@@ -14,7 +14,6 @@ public class LineWord : MonoBehaviour
 
     void Awake()
     {
-        if (cells == null) cells = new List<Cell>();
         if (cells.Count == 0) cells.AddRange(gameObject.GetComponentsInChildren<Cell>());
     }
 
@@ -42,9 +41,7 @@ public class LineWord : MonoBehaviour
 
     public void ShowAnswer(string word)
     {
-        SetCellCount(word.Length);
-        for (int i = 0; i < cells.Count; i++)
-            cells[i].SetLetter(i < word.Length ? word[i].ToString() : "*");
+        SetProgress(word);
         Debug.Log("Line " + name + ": " + answer);
     }
 
