@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public class CommentDialog : Dialog
 {
     public static bool isCommentShow;
@@ -8,6 +10,15 @@ public class CommentDialog : Dialog
         base.Start();
         isCommentShow = true;
         isNeedShow = false;
+    }
+
+    public void OnRateClick()
+    {
+        // Rating ends the asking for good.
+        Prefs.isShowComment = false;
+        Sound.instance.PlayButton(Sound.Button.Default);
+        Application.OpenURL("market://details?id=" + ConfigController.Config.androidPackageID);
+        Close();
     }
 
     public override void Close()
