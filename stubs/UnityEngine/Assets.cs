@@ -1,4 +1,4 @@
-// Stand-in for Unity's assets and render components (Texture2D, RenderTexture, Sprite, TextAsset, Font, AudioClip, Camera, Canvas, CanvasGroup, ParticleSystem, AudioSource).
+// Stand-in for Unity's assets and render components (Texture2D, RenderTexture, Sprite, TextAsset, Font, Camera, Canvas, CanvasGroup, ParticleSystem, AudioSource).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,8 +7,6 @@ using System.Linq;
 using System.Text;
 
 namespace UnityEngine;
-
-public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 public partial class Texture : Object
 {
@@ -19,9 +17,7 @@ public partial class Texture : Object
 public partial class Texture2D : Texture
 {
     public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
     public void ReadPixels(Rect source, int destX, int destY) { }
-    public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
     public void Apply() { }
     public bool LoadImage(byte[] data)
     {
@@ -86,50 +82,28 @@ public partial class Texture2D : Texture
 public partial class RenderTexture : Texture
 {
     public static RenderTexture active { get; set; }
-    public int depth { get; set; }
-    public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-    public void Release() { }
+    public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 }
 
 public partial class Sprite : Object
 {
-    public Texture2D texture { get; private set; }
     [Newtonsoft.Json.JsonProperty] public Rect rect { get; private set; }
-    public Vector2 pivot { get; private set; }
-    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, _name = texture?.name ?? "" };
+    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect, _name = texture?.name ?? "" };
 }
 
 public partial class TextAsset : Object
 {
-    public TextAsset() : this("") { }
-    public TextAsset(string text) { this.text = text; bytes = Encoding.UTF8.GetBytes(text); }
+    public TextAsset(string text) { this.text = text; }
     public string text { get; }
-    public byte[] bytes { get; internal set; }
-    public override string ToString() => text;
 }
 
-public partial class Font : Object
-{
-    public Font() { }
-    public Font(string name) { _name = name; }
-}
-
-public partial class AudioClip : Object
-{
-    public float length { get; set; }
-}
+public partial class Font : Object { }
 
 public partial class AudioSource : Behaviour
 {
-    public AudioClip clip { get; set; }
-    public float volume { get; set; } = 1;
-    public bool loop { get; set; }
-    public bool mute { get; set; }
     public bool isPlaying { get; private set; }
     public void Play() => isPlaying = true;
-    public void Stop() => isPlaying = false;
     public void Pause() => isPlaying = false;
-    public void PlayOneShot(AudioClip oneShot) => isPlaying = true;
 }
 
 public partial class Camera : Behaviour
@@ -144,28 +118,18 @@ public partial class Camera : Behaviour
     }
     public RenderTexture targetTexture { get; set; }
     public float orthographicSize { get; set; } = 5;
-    public bool orthographic { get; set; } = true;
-    public Color backgroundColor { get; set; } = Color.black;
-    public float depth { get; set; }
     public void Render() { }
 }
 
 public partial class Canvas : Behaviour
 {
     public Camera worldCamera { get; set; }
-    public int sortingOrder { get; set; }
 }
 
 public partial class CanvasGroup : Behaviour
 {
     public float alpha { get; set; } = 1;
-    public bool interactable { get; set; } = true;
     public bool blocksRaycasts { get; set; } = true;
 }
 
-public partial class ParticleSystem : Component
-{
-    public bool isPlaying { get; private set; } = true;
-    public void Play() => isPlaying = true;
-    public void Stop() => isPlaying = false;
-}
+public partial class ParticleSystem : Component { }

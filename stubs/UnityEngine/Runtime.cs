@@ -135,19 +135,19 @@ public static partial class Resources
         return Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(full) + ".*").OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault() : null;
     }
     public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-    public static Object Load(string path) => Load(path, typeof(Object));
     public static Object Load(string path, Type type)
     {
-        var file = FindFile(path);
         string name = Path.GetFileName(path);
-        if (type == typeof(TextAsset) || (type == typeof(Object) && file != null))
-            return file == null ? null : new TextAsset(File.ReadAllText(file)) { _name = name, bytes = File.ReadAllBytes(file) };
+        if (type == typeof(TextAsset))
+        {
+            var file = FindFile(path);
+            return file == null ? null : new TextAsset(File.ReadAllText(file)) { _name = name };
+        }
         var key = type.FullName + ":" + path;
         if (cache.TryGetValue(key, out var o) && o) return o;
-        if (type == typeof(GameObject) || type == typeof(Object)) o = new GameObject(name, false);
+        if (type == typeof(GameObject)) o = new GameObject(name, false);
         else if (type == typeof(Sprite)) o = Sprite.Create(new Texture2D(64, 64) { _name = name }, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
-        else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(64, 64);
-        else if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type)) o = (Object)Activator.CreateInstance(type, true);
+        else if (type == typeof(Texture2D)) o = new Texture2D(64, 64);
         else return null;
         o._name = name;
         return cache[key] = o;
