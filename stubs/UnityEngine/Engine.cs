@@ -5,24 +5,15 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine;
 
 public class YieldInstruction { }
 public sealed partial class WaitForSeconds : YieldInstruction { internal readonly float s; public WaitForSeconds(float seconds) { s = seconds; } }
 public sealed partial class WaitForEndOfFrame : YieldInstruction { }
-public abstract partial class CustomYieldInstruction : IEnumerator
-{
-    public abstract bool keepWaiting { get; }
-    public object Current => null;
-    public bool MoveNext() => keepWaiting;
-    public void Reset() { }
-}
 public sealed partial class Coroutine : YieldInstruction
 {
     internal MonoBehaviour owner;
-    internal IEnumerator root;
     internal readonly Stack<IEnumerator> st = new Stack<IEnumerator>();
     internal object wait;
     internal double until;
@@ -32,15 +23,10 @@ public sealed partial class Coroutine : YieldInstruction
 
 public static partial class Time
 {
-    internal static double t, ut;
+    internal static double t;
     internal const float step = 1f / 30;
-    public static float time => (float)t;
-    public static float unscaledTime => (float)ut;
-    public static float realtimeSinceStartup => (float)ut;
-    public static float deltaTime => step * timeScale;
-    public static float unscaledDeltaTime => step;
-    public static float fixedDeltaTime { get; set; } = 0.02f;
-    public static float timeScale { get; set; } = 1;
+    public static float realtimeSinceStartup => (float)t;
+    public static float deltaTime => step;
     public static int frameCount { get; internal set; }
 }
 
@@ -55,10 +41,7 @@ public static partial class Input
     static readonly HashSet<KeyCode> next = new HashSet<KeyCode>(), now = new HashSet<KeyCode>();
     static bool tapNext, tapNow;
     public static bool GetKeyDown(KeyCode k) => now.Contains(k);
-    public static bool GetKey(KeyCode k) => now.Contains(k);
     public static bool GetMouseButtonDown(int button) => button == 0 && tapNow;
-    public static bool GetMouseButton(int button) => button == 0 && tapNow;
-    public static bool GetMouseButtonUp(int button) => button == 0 && tapNow;
     internal static void Press(KeyCode k) => next.Add(k);
     internal static void Tap() => tapNext = true;
     internal static void Begin() { now.Clear(); now.UnionWith(next); next.Clear(); tapNow = tapNext; tapNext = false; }
@@ -67,13 +50,11 @@ public static partial class Input
 
 public static partial class Engine
 {
-    internal sealed class Inv { public MonoBehaviour b; public string m; public double at; public float rep; }
     internal static readonly List<GameObject> all = new List<GameObject>();
     internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
     internal static readonly List<Coroutine> cos = new List<Coroutine>();
-    internal static readonly List<Inv> invokes = new List<Inv>();
     static readonly List<MonoBehaviour> starts = new List<MonoBehaviour>();
-    static readonly List<(Object o, double at)> doomed = new List<(Object, double)>();
+    static readonly List<Object> doomed = new List<Object>();
     static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
     static bool inFrame, eof;
 
@@ -90,22 +71,16 @@ public static partial class Engine
             Send(b, "Start", Array.Empty<object>());
         }
         Each("Update");
-        foreach (var i in invokes.ToArray())
-        {
-            if (i.at > Time.t || !invokes.Contains(i)) continue;
-            if (i.rep > 0) i.at += i.rep; else invokes.Remove(i);
-            if (i.b) Send(i.b, i.m, Array.Empty<object>()); else invokes.Remove(i);
-        }
         RunCoroutines();
         Each("LateUpdate");
         eof = true;
         RunCoroutines();
-        foreach (var d in doomed.ToArray()) if (d.at <= Time.t) { doomed.Remove(d); Kill(d.o); }
+        foreach (var d in doomed.ToArray()) { doomed.Remove(d); Kill(d); }
         inFrame = eof = false;
-        Time.t += Time.deltaTime; Time.ut += Time.step;
+        Time.t += Time.step;
     }
     public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
-    public static void Wait(float seconds) { var end = Time.ut + seconds - 1e-6; while (Time.ut < end) Frame(); }
+    public static void Wait(float seconds) { var end = Time.t + seconds - 1e-6; while (Time.t < end) Frame(); }
     public static void PressKey(KeyCode k) => Input.Press(k);
     public static void Tap() => Input.Tap();
     public static void Pause(bool paused) { foreach (var b in behaviours.ToArray()) if (!b._dead && b._awoken) Send(b, "OnApplicationPause", new object[] { paused }); }
@@ -113,8 +88,8 @@ public static partial class Engine
     public static void Reset()
     {
         for (int pass = 0; pass < 3 && all.Count > 0; pass++) foreach (var g in all.ToArray()) if (g._tr._parent == null) Kill(g);
-        all.Clear(); behaviours.Clear(); cos.Clear(); invokes.Clear(); starts.Clear(); doomed.Clear();
-        Time.t = Time.ut = 0; Time.frameCount = 0; Time.timeScale = 1;
+        all.Clear(); behaviours.Clear(); cos.Clear(); starts.Clear(); doomed.Clear();
+        Time.t = 0; Time.frameCount = 0;
         Input.Clear();
         SceneManagement.SceneManager.ResetScene();
         PlayerPrefs.Reload();
@@ -166,7 +141,6 @@ public static partial class Engine
 
     internal static object Send(MonoBehaviour b, string m, object[] args)
     {
-        args ??= Array.Empty<object>();
         var mi = Method(b.GetType(), m, args.Length);
         if (mi == null) return null;
         try
@@ -201,7 +175,7 @@ public static partial class Engine
             Debug.LogError("Coroutine couldn't be started because the game object '" + b.name + "' is inactive!");
             return null;
         }
-        var c = new Coroutine { owner = b, root = e };
+        var c = new Coroutine { owner = b };
         c.st.Push(e);
         cos.Add(c);
         Step(c);
@@ -223,7 +197,7 @@ public static partial class Engine
             }
             if (!more) { c.st.Pop(); continue; }
             var y = e.Current;
-            if (y is IEnumerator ie && y is not CustomYieldInstruction) { c.st.Push(ie); continue; }
+            if (y is IEnumerator ie) { c.st.Push(ie); continue; }
             c.wait = y;
             c.frame = Time.frameCount + (y is WaitForEndOfFrame && inFrame && !eof ? 0 : 1);
             if (y is WaitForSeconds w) c.until = Time.t + w.s;
@@ -243,7 +217,6 @@ public static partial class Engine
             {
                 WaitForSeconds _ => Time.t >= c.until - 1e-6,
                 Coroutine o => o.done,
-                CustomYieldInstruction y => !y.keepWaiting,
                 _ => true
             };
             if (ready) Step(c);
@@ -255,15 +228,15 @@ public static partial class Engine
 
     static bool Doomed(MonoBehaviour b)
     {
-        bool D(Object o) => doomed.Exists(d => ReferenceEquals(d.o, o) && d.at == double.NegativeInfinity);
+        bool D(Object o) => doomed.Exists(d => ReferenceEquals(d, o));
         for (Transform t = b._go._tr; t != null; t = t._parent) if (D(t._go)) return true;
         return D(b);
     }
 
-    internal static void DestroyLater(Object o, float t)
+    internal static void DestroyLater(Object o)
     {
         if (o is null || o._dead) return;
-        doomed.Add((o, t <= 0 ? double.NegativeInfinity : Time.t + t));
+        doomed.Add(o);
     }
 
     internal static void Kill(Object o)
@@ -296,13 +269,12 @@ public static partial class Engine
             if (b._on) { b._on = false; Send(b, "OnDisable", Array.Empty<object>()); }
             if (b._awoken) Send(b, "OnDestroy", Array.Empty<object>());
             StopAll(b);
-            invokes.RemoveAll(i => i.b == b);
             behaviours.Remove(b);
         }
         c._dead = true;
     }
 
-    internal static Object Clone(Object orig, Transform parent, bool world, Vector3? pos, Quaternion? rot)
+    internal static Object Clone(Object orig, Vector3? pos, Quaternion? rot)
     {
         if (orig is null) throw new ArgumentException("The Object you want to instantiate is null.");
         var src = orig as GameObject ?? (orig as Component)?._go;
@@ -317,11 +289,6 @@ public static partial class Engine
             g._scene = true; all.Add(g);
             foreach (var c in g._comps) if (c is MonoBehaviour b) behaviours.Add(b);
         }
-        if (parent != null)
-        {
-            if (world) { var wp = src._tr.position; var wr = src._tr.rotation; Link(root, parent); root._tr.position = wp; root._tr.rotation = wr; }
-            else Link(root, parent);
-        }
         if (pos.HasValue) root._tr.position = pos.Value;
         if (rot.HasValue) root._tr.rotation = rot.Value;
         Refresh(root);
@@ -332,7 +299,7 @@ public static partial class Engine
 
     static GameObject Copy(GameObject s, Dictionary<Object, Object> map, List<GameObject> gos)
     {
-        var d = new GameObject(s._name, false) { tag = s.tag, layer = s.layer, _self = s._self };
+        var d = new GameObject(s._name, false) { tag = s.tag, _self = s._self };
         gos.Add(d);
         map[s] = d; map[s._tr] = d._tr;
         d._tr.CopyFrom(s._tr);

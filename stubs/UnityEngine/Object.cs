@@ -10,8 +10,6 @@ public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 public partial class Object
 {
-    static int nextId;
-    int id = ++nextId;
     internal string _name = "";
     internal bool _dead;
 
@@ -20,10 +18,9 @@ public partial class Object
         get => this is Component c && c._go != null ? c._go._name : _name;
         set { if (this is Component c && c._go != null) c._go._name = value; else _name = value; }
     }
-    public int GetInstanceID() => id;
     public override string ToString() => name + " (" + GetType().FullName + ")";
     public override bool Equals(object o) => o is Object b ? this == b : o == null && _dead;
-    public override int GetHashCode() => id;
+    public override int GetHashCode() => base.GetHashCode();
     public static implicit operator bool(Object o) => o is not null && !o._dead;
     public static bool operator ==(Object a, Object b)
     {
@@ -33,36 +30,25 @@ public partial class Object
     }
     public static bool operator !=(Object a, Object b) => !(a == b);
 
-    internal Object Dup() { var o = (Object)MemberwiseClone(); o.id = ++nextId; o._dead = false; o._name = _name + "(Clone)"; return o; }
+    internal Object Dup() { var o = (Object)MemberwiseClone(); o._dead = false; o._name = _name + "(Clone)"; return o; }
 
-    public static void Destroy(Object o) => Engine.DestroyLater(o, 0);
-    public static void Destroy(Object o, float t) => Engine.DestroyLater(o, t);
-    public static void DestroyObject(Object o) => Engine.DestroyLater(o, 0);
-    public static void DestroyObject(Object o, float t) => Engine.DestroyLater(o, t);
+    public static void Destroy(Object o) => Engine.DestroyLater(o);
+    public static void DestroyObject(Object o) => Engine.DestroyLater(o);
     public static void DestroyImmediate(Object o) => Engine.Kill(o);
-    public static void DestroyImmediate(Object o, bool allowDestroyingAssets) => Engine.Kill(o);
     public static void DontDestroyOnLoad(Object o)
     {
         var g = o as GameObject ?? (o as Component)?._go;
         if (g != null) g._tr.root._go._keep = true;
     }
 
-    public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, false, null, null);
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, false, null, null);
-    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, worldPositionStays, null, null);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, true, position, rotation);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, true, position, rotation);
-    public static Object Instantiate(Object original) => Engine.Clone(original, null, false, null, null);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, null, true, position, rotation);
+    public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null);
+    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, position, rotation);
 
     public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).FirstOrDefault();
-    public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-    public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
-    public static Object[] FindObjectsOfType(Type t) => FindObjectsOfType(t, false);
-    public static Object[] FindObjectsOfType(Type t, bool includeInactive)
+    public static Object[] FindObjectsOfType(Type t)
     {
-        var gos = Engine.all.Where(g => !g._dead && (includeInactive || g.activeInHierarchy));
+        var gos = Engine.all.Where(g => !g._dead && g.activeInHierarchy);
         if (t.IsAssignableFrom(typeof(GameObject))) return gos.ToArray();
         return gos.SelectMany(g => g._comps).Where(c => !c._dead && t.IsInstanceOfType(c)).ToArray();
     }
@@ -73,48 +59,23 @@ public partial class Component : Object
     internal GameObject _go;
     public GameObject gameObject => _go;
     public Transform transform => _go?._tr;
-    public string tag { get => _go.tag; set => _go.tag = value; }
     public bool CompareTag(string t) => _go.tag == t;
     public T GetComponent<T>() => _go.GetComponent<T>();
-    public Component GetComponent(Type t) => _go.GetComponent(t);
-    public T[] GetComponents<T>() => _go.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => _go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _go.GetComponentsInChildren<T>(includeInactive);
-    public T GetComponentInParent<T>() => _go.GetComponentInParent<T>();
-    public void SendMessage(string m, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => _go.SendMessage(m, value, o);
-    public void SendMessage(string m, SendMessageOptions o) => _go.SendMessage(m, null, o);
-    public void BroadcastMessage(string m, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => _go.BroadcastMessage(m, value, o);
 }
 
 public partial class Behaviour : Component
 {
     internal bool _enabled = true;
     public bool enabled { get => _enabled; set { if (_enabled == value) return; _enabled = value; Engine.Refresh(this); } }
-    public bool isActiveAndEnabled => _enabled && _go != null && _go.activeInHierarchy;
 }
 
 public partial class MonoBehaviour : Behaviour
 {
     internal bool _awoken, _on, _started, _queued;
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine);
-    public Coroutine StartCoroutine(string methodName) => Engine.Send(this, methodName, null) as Coroutine;
-    public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-    public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.cos) if (c.root == routine) c.done = true; }
     public void StopAllCoroutines() => Engine.StopAll(this);
-    public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Inv { b = this, m = methodName, at = Time.t + time });
-    public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Inv { b = this, m = methodName, at = Time.t + time, rep = repeatRate });
-    public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.b == this);
-    public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.b == this && i.m == methodName);
-    public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.b == this && i.m == methodName);
-    public static void print(object message) => Debug.Log(message);
-}
-
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-public class RequireComponent : Attribute
-{
-    public Type m_Type0, m_Type1;
-    public RequireComponent(Type t) { m_Type0 = t; }
-    public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
 }
 
 public sealed partial class GameObject : Object
@@ -123,11 +84,9 @@ public sealed partial class GameObject : Object
     internal readonly List<Component> _comps = new List<Component>();
     internal bool _self = true, _scene, _keep;
     public string tag { get; set; } = "Untagged";
-    public int layer { get; set; }
 
     public GameObject() : this("New Game Object", true) { }
     public GameObject(string name) : this(name, true) { }
-    public GameObject(string name, params Type[] components) : this(name, true) { foreach (var t in components) AddComponent(t); }
     internal GameObject(string name, bool scene)
     {
         _name = name; _scene = scene;
@@ -136,21 +95,16 @@ public sealed partial class GameObject : Object
         if (scene) Engine.all.Add(this);
     }
 
-    public GameObject gameObject => this;
     public Transform transform => _tr;
     public bool activeSelf => _self;
     public bool activeInHierarchy => _self && (_tr._parent == null || _tr._parent._go.activeInHierarchy);
     public bool active { get => activeInHierarchy; set => SetActive(value); }
     public void SetActive(bool value) { if (_self == value) return; _self = value; Engine.Refresh(this); }
-    public bool CompareTag(string t) => tag == t;
 
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
     public Component AddComponent(Type t)
     {
         if (typeof(Transform).IsAssignableFrom(t)) return _tr;
-        foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-            foreach (var rt in new[] { r.m_Type0, r.m_Type1 })
-                if (rt != null && GetComponent(rt) == null) AddComponent(rt);
         var c = (Component)Activator.CreateInstance(t, true);
         c._go = this;
         _comps.Add(c);
@@ -161,9 +115,7 @@ public sealed partial class GameObject : Object
 
     public T GetComponent<T>() { foreach (var c in _comps) if (c is T t) return t; return default; }
     public Component GetComponent(Type t) => _comps.FirstOrDefault(t.IsInstanceOfType);
-    public Component GetComponent(string type) => _comps.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type);
     public T[] GetComponents<T>() => _comps.OfType<T>().ToArray();
-    public Component[] GetComponents(Type t) => _comps.Where(t.IsInstanceOfType).ToArray();
     IEnumerable<GameObject> Tree(bool inc)
     {
         if (!inc && !activeInHierarchy) yield break;
@@ -172,11 +124,6 @@ public sealed partial class GameObject : Object
     }
     public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g._comps.OfType<T>()).ToArray();
-    public T GetComponentInParent<T>()
-    {
-        for (Transform t = _tr; t != null; t = t._parent) { var c = t._go.GetComponent<T>(); if (c != null) return c; }
-        return default;
-    }
 
     public void SendMessage(string m, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
     {
@@ -186,7 +133,6 @@ public sealed partial class GameObject : Object
             if (c is MonoBehaviour b && !b._dead && Engine.Method(b.GetType(), m, value != null ? 1 : 0) != null) { any = true; Engine.Send(b, m, value != null ? new[] { value } : Array.Empty<object>()); }
         if (!any && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver!");
     }
-    public void SendMessage(string m, SendMessageOptions o) => SendMessage(m, null, o);
     public void BroadcastMessage(string m, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
     {
         foreach (var g in Tree(false).ToArray()) g.SendMessage(m, value, SendMessageOptions.DontRequireReceiver);
@@ -207,7 +153,6 @@ public sealed partial class GameObject : Object
         return Engine.all.FirstOrDefault(g => !g._dead && g._name == name && g.activeInHierarchy);
     }
     public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-    public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.all.Where(g => !g._dead && g.tag == tag && g.activeInHierarchy).ToArray();
     public static GameObject[] FindAll() => Engine.all.Where(g => !g._dead).ToArray();
 }
