@@ -1,17 +1,14 @@
 // Stand-in for Unity's UnityEngine.SceneManagement (Scene, LoadSceneMode, SceneManager).
 using System;
-using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement;
 
-public enum LoadSceneMode { Single, Additive }
+public enum LoadSceneMode { Single }
 
 public partial struct Scene
 {
     public int buildIndex { get; internal set; }
-    public string name => "Scene" + buildIndex;
-    public bool isLoaded => true;
 }
 
 public static partial class SceneManager
@@ -21,16 +18,14 @@ public static partial class SceneManager
     public static Scene GetActiveScene() => new Scene { buildIndex = current };
     internal static void ResetScene() { current = 0; sceneLoaded = null; }
 
-    public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-    public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
+    public static void LoadScene(int sceneBuildIndex)
     {
-        if (mode == LoadSceneMode.Single)
-            foreach (var g in Engine.all.ToArray()) if (g._tr._parent == null && !g._keep) Engine.Kill(g);
+        foreach (var g in Engine.all.ToArray()) if (g._tr._parent == null && !g._keep) Engine.Kill(g);
         current = sceneBuildIndex;
         Console.WriteLine("Scene loaded: " + sceneBuildIndex);
         foreach (var h in sceneLoaded?.GetInvocationList() ?? Array.Empty<Delegate>())
         {
-            try { ((UnityAction<Scene, LoadSceneMode>)h)(GetActiveScene(), mode); }
+            try { ((UnityAction<Scene, LoadSceneMode>)h)(GetActiveScene(), LoadSceneMode.Single); }
             catch (Exception e) { Engine.Report(h.Target?.GetType().Name ?? "SceneManager", h.Method.Name, e); }
         }
     }

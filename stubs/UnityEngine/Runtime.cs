@@ -13,23 +13,18 @@ namespace UnityEngine;
 
 [AttributeUsage(AttributeTargets.All)] public sealed class SerializeField : Attribute { }
 [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
-public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, Menu = 319 }
+public enum KeyCode { None = 0, Return = 13, Escape = 27 }
 public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 public partial class Debug
 {
     static string S(object m) => m == null ? "Null" : Convert.ToString(m, CultureInfo.InvariantCulture);
     public static void Log(object message) => Console.WriteLine(S(message));
-    public static void Log(object message, Object context) => Log(message);
     public static void LogWarning(object message) => Console.WriteLine("Warning: " + S(message));
-    public static void LogWarning(object message, Object context) => LogWarning(message);
     public static void LogError(object message) => Console.WriteLine("Error: " + S(message));
-    public static void LogError(object message, Object context) => LogError(message);
-    public static void LogException(Exception e) => LogError(e);
-    public static void LogFormat(string format, params object[] args) => Log(string.Format(CultureInfo.InvariantCulture, format, args));
 }
 
 public static partial class Application
@@ -38,13 +33,10 @@ public static partial class Application
     public static RuntimePlatform platform => Enum.TryParse(Env("UNITY_PLATFORM"), true, out RuntimePlatform p) ? p : RuntimePlatform.Android;
     public static NetworkReachability internetReachability => Env("UNITY_OFFLINE") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
     public static string persistentDataPath { get { var p = Path.GetFullPath(Env("UNITY_DATA") ?? "playerdata"); Directory.CreateDirectory(p); return p; } }
-    public static bool isMobilePlatform => platform is RuntimePlatform.Android or RuntimePlatform.IPhonePlayer;
-    public static bool isPlaying => true;
     public static int targetFrameRate { get; set; } = -1;
-    public static string version { get; set; } = "1.0";
-    public static event Action quitting;
+    public static string version { get; } = "1.0";
     public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
-    public static void Quit() { Console.WriteLine("Application.Quit"); quitting?.Invoke(); }
+    public static void Quit() => Console.WriteLine("Application.Quit");
 }
 
 public static partial class SystemInfo
@@ -74,7 +66,7 @@ public static partial class PlayerPrefs
             data = new SortedDictionary<string, object>(StringComparer.Ordinal);
             if (File.Exists(FilePath))
                 foreach (var p in JObject.Parse(File.ReadAllText(FilePath)).Properties())
-                    data[p.Name] = p.Value.Type switch { JTokenType.Integer => (int)p.Value, JTokenType.Float => (float)p.Value, _ => (object)(string)p.Value };
+                    data[p.Name] = p.Value.Type switch { JTokenType.Integer => (int)p.Value, _ => (object)(string)p.Value };
             return data;
         }
     }
@@ -84,12 +76,9 @@ public static partial class PlayerPrefs
     public static IEnumerable<KeyValuePair<string, object>> All => D.ToArray();
     public static bool HasKey(string key) => D.ContainsKey(key);
     public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
-    public static void DeleteAll() { D.Clear(); Save(); }
     public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0) => D.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
     public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     public static void SetInt(string key, int value) => Put(key, value);
-    public static void SetFloat(string key, float value) => Put(key, value);
     public static void SetString(string key, string value) => Put(key, value ?? "");
 }
 
@@ -121,7 +110,6 @@ public static partial class JsonUtility
     public static object FromJson(string json, Type type) => string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, settings);
     public static string ToJson(object obj) => ToJson(obj, false);
     public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
-    public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, settings);
 }
 
 public static partial class Resources
