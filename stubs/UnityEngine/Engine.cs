@@ -24,9 +24,8 @@ public sealed partial class Coroutine : YieldInstruction
 public static partial class Time
 {
     internal static double t;
-    internal const float step = 1f / 30;
     public static float realtimeSinceStartup => (float)t;
-    public static float deltaTime => step;
+    public static float deltaTime => 1f / 30;
     public static int frameCount { get; internal set; }
 }
 
@@ -77,7 +76,7 @@ public static partial class Engine
         RunCoroutines();
         foreach (var d in doomed.ToArray()) { doomed.Remove(d); Kill(d); }
         inFrame = eof = false;
-        Time.t += Time.step;
+        Time.t += Time.deltaTime;
     }
     public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
     public static void Wait(float seconds) { var end = Time.t + seconds - 1e-6; while (Time.t < end) Frame(); }

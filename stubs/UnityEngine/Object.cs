@@ -152,7 +152,6 @@ public sealed partial class GameObject : Object
         }
         return Engine.all.FirstOrDefault(g => !g._dead && g._name == name && g.activeInHierarchy);
     }
-    public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-    public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.all.Where(g => !g._dead && g.tag == tag && g.activeInHierarchy).ToArray();
+    public static GameObject FindWithTag(string tag) => Engine.all.FirstOrDefault(g => !g._dead && g.tag == tag && g.activeInHierarchy);
     public static GameObject[] FindAll() => Engine.all.Where(g => !g._dead).ToArray();
 }

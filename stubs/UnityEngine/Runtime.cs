@@ -106,10 +106,8 @@ public static partial class JsonUtility
         ContractResolver = new Fields(), ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
         MissingMemberHandling = MissingMemberHandling.Ignore, ObjectCreationHandling = ObjectCreationHandling.Replace,
     };
-    public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-    public static object FromJson(string json, Type type) => string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, settings);
-    public static string ToJson(object obj) => ToJson(obj, false);
-    public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
+    public static T FromJson<T>(string json) => (T)(string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, typeof(T), settings));
+    public static string ToJson(object obj) => obj == null ? "" : JsonConvert.SerializeObject(obj, settings);
 }
 
 public static partial class Resources

@@ -17,20 +17,16 @@ public partial class Transform : Component
     public Transform GetChild(int index) => _kids[index];
     public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 
-    public void SetParent(Transform p) => SetParent(p, true);
-    public void SetParent(Transform p, bool worldPositionStays)
+    public void SetParent(Transform p)
     {
         if (ReferenceEquals(p, _parent) || (p != null && p.IsChildOf(this))) return;
         Vector3 wp = position, ws = lossyScale; Quaternion wr = rotation;
         _parent?._kids.Remove(this);
         _parent = p;
         p?._kids.Add(this);
-        if (worldPositionStays)
-        {
-            position = wp; rotation = wr;
-            var ps = p == null ? Vector3.one : p.lossyScale;
-            _ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
-        }
+        position = wp; rotation = wr;
+        var ps = p == null ? Vector3.one : p.lossyScale;
+        _ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
         Engine.Refresh(_go);
     }
     static float Div(float a, float b) => b == 0 ? 0 : a / b;
@@ -51,7 +47,7 @@ public partial class Transform : Component
     public Vector3 localPosition { get => _lp; set => _lp = value; }
     public Quaternion localRotation { get => _lr; set => _lr = value; }
     public Vector3 localScale { get => _ls; set => _ls = value; }
-    public Vector3 localEulerAngles { get => _lr.eulerAngles; set => _lr = Quaternion.Euler(value); }
+    public Vector3 localEulerAngles => _lr.eulerAngles;
     public Vector3 lossyScale => _parent == null ? _ls : Vector3.Scale(_parent.lossyScale, _ls);
     public Vector3 position
     {
