@@ -39,7 +39,7 @@ namespace UnityEngine
         internal AndroidJavaObject(bool isClass, string className)
         {
             cls = className;
-            if (!new[] { Player, Activity, Log, JString, Adapter, Alarm }.Contains(className))
+            if (!new[] { Player, Log, Alarm }.Contains(className))
                 throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
         }
 

@@ -64,7 +64,7 @@ public static partial class Engine
         Input.Begin();
         while (starts.Count > 0)
         {
-            var b = starts[0]; starts.RemoveAt(0); b._queued = false;
+            var b = starts[0]; starts.RemoveAt(0);
             if (b._dead || !b._on || b._started || Doomed(b)) continue;
             b._started = true;
             Send(b, "Start", Array.Empty<object>());
@@ -121,7 +121,7 @@ public static partial class Engine
         {
             b._on = true;
             Send(b, "OnEnable", Array.Empty<object>());
-            if (!b._started && !b._queued) { b._queued = true; starts.Add(b); }
+            if (!b._started && !starts.Contains(b)) starts.Add(b);
         }
         else if (!on && b._on) { b._on = false; Send(b, "OnDisable", Array.Empty<object>()); }
         if (!g.activeInHierarchy) StopAll(b);
@@ -275,9 +275,7 @@ public static partial class Engine
 
     internal static Object Clone(Object orig, Vector3? pos, Quaternion? rot)
     {
-        if (orig is null) throw new ArgumentException("The Object you want to instantiate is null.");
-        var src = orig as GameObject ?? (orig as Component)?._go;
-        if (src == null) return orig.Dup();
+        var src = orig as GameObject ?? (orig as Component)?._go ?? throw new ArgumentException("The Object you want to instantiate is null.");
         var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
         var gos = new List<GameObject>();
         var root = Copy(src, map, gos);

@@ -30,8 +30,6 @@ public partial class Object
     }
     public static bool operator !=(Object a, Object b) => !(a == b);
 
-    internal Object Dup() { var o = (Object)MemberwiseClone(); o._dead = false; o._name = _name + "(Clone)"; return o; }
-
     public static void Destroy(Object o) => Engine.DestroyLater(o);
     public static void DestroyObject(Object o) => Engine.DestroyLater(o);
     public static void DestroyImmediate(Object o) => Engine.Kill(o);
@@ -73,7 +71,7 @@ public partial class Behaviour : Component
 
 public partial class MonoBehaviour : Behaviour
 {
-    internal bool _awoken, _on, _started, _queued;
+    internal bool _awoken, _on, _started;
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine);
     public void StopAllCoroutines() => Engine.StopAll(this);
 }
