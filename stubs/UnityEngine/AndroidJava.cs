@@ -64,7 +64,6 @@ namespace UnityEngine
             Check();
             if (cls == Activity && m == "runOnUiThread") { ((AndroidJavaRunnable)a[0])(); return null; }
             if (cls == Activity && m == "moveTaskToBack") { Debug.Log("[Android] moveTaskToBack"); return true; }
-            if (cls == JString && m == "toString") return text;
             if (cls == Adapter) return Ad(m, a);
             throw NoSuch("Method", m);
         }
@@ -89,7 +88,7 @@ namespace UnityEngine
                     return loaded.Contains(t);
                 case "LoadAd":
                     Debug.Log("[Ads] load " + n);
-                    DG.Tweening.Core.DOTweenComponent.Later(() => loaded.Add(t));
+                    DOTweenComponent.Later(() => loaded.Add(t));
                     Send("onAdLoadSuccess", t, pen, 1);
                     return null;
                 case "Show":

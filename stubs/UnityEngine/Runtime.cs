@@ -29,7 +29,7 @@ public partial class Debug
 
 public static partial class Application
 {
-    static string Env(string k) { var v = Environment.GetEnvironmentVariable(k); return string.IsNullOrEmpty(v) ? null : v; }
+    internal static string Env(string k) { var v = Environment.GetEnvironmentVariable(k); return string.IsNullOrEmpty(v) ? null : v; }
     public static RuntimePlatform platform => Enum.TryParse(Env("UNITY_PLATFORM"), true, out RuntimePlatform p) ? p : RuntimePlatform.Android;
     public static NetworkReachability internetReachability => Env("UNITY_OFFLINE") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
     public static string persistentDataPath { get { var p = Path.GetFullPath(Env("UNITY_DATA") ?? "playerdata"); Directory.CreateDirectory(p); return p; } }
@@ -45,8 +45,8 @@ public static partial class SystemInfo
     {
         get
         {
-            var env = Environment.GetEnvironmentVariable("UNITY_DEVICE_ID");
-            if (!string.IsNullOrEmpty(env)) return env;
+            var env = Application.Env("UNITY_DEVICE_ID");
+            if (env != null) return env;
             var f = Path.Combine(Application.persistentDataPath, "device_id");
             if (!File.Exists(f)) File.WriteAllText(f, Guid.NewGuid().ToString("N"));
             return File.ReadAllText(f).Trim();

@@ -23,9 +23,8 @@ public partial class WWW
         get
         {
             if (client != null) return client;
-            var proxy = Environment.GetEnvironmentVariable("http_proxy");
-            if (string.IsNullOrEmpty(proxy)) proxy = Environment.GetEnvironmentVariable("HTTP_PROXY");
-            var h = new HttpClientHandler { UseProxy = !string.IsNullOrEmpty(proxy) };
+            var proxy = Application.Env("http_proxy") ?? Application.Env("HTTP_PROXY");
+            var h = new HttpClientHandler { UseProxy = proxy != null };
             if (h.UseProxy) h.Proxy = new WebProxy(proxy);
             return client = new HttpClient(h) { Timeout = TimeSpan.FromSeconds(10) };
         }
