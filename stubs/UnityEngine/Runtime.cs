@@ -132,7 +132,7 @@ public static partial class Resources
         var key = type.FullName + ":" + path;
         if (cache.TryGetValue(key, out var o) && o) return o;
         if (type == typeof(GameObject)) o = new GameObject(name, false);
-        else if (type == typeof(Sprite)) o = Sprite.Create(new Texture2D(64, 64) { _name = name }, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
+        else if (type == typeof(Sprite)) o = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
         else if (type == typeof(Texture2D)) o = new Texture2D(64, 64);
         else return null;
         o._name = name;
