@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public enum Space { World, Self }
+public enum Space { Self }
 
 public partial class Transform : Component
 {
