@@ -14,6 +14,7 @@ public class MainController : BaseController
     public Button[] buttons;
     public GameObject themeRedDot;
     public LevelShareHelper levelShareHelper;
+    public WordRegion wordRegion;
 
     protected override void Awake()
     {
@@ -21,6 +22,15 @@ public class MainController : BaseController
         instance = this;
         if (normalPage != null) normalPage.SetActive(isNormalState());
         if (challengePage != null) challengePage.SetActive(!isNormalState());
+    }
+
+    // The challenge page loads today's challenge at the player's challenge level.
+    void Start()
+    {
+        if (isNormalState()) return;
+        string date = NetManager.getDayTime();
+        Prefs.lastEnterChallengeTime = date;
+        wordRegion.LoadChallenge(ChallengeUtil.getWordList().items.Find(x => x.date == date).challenges[Prefs.getChallengeLevel()]);
     }
 
     void OnDestroy()

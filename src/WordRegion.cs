@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,13 +24,13 @@ public class WordRegion : MonoBehaviour
         return CryptoPlayerPrefsX.GetStringArray(key) ?? new string[0];
     }
 
-    // Builds (or reuses child) lines of the challenge word's length, restores today's progress and starts the challenge.
-    public void LoadChallenge(ChallengeItem item, List<string> words, int lineCount)
+    // The scene's lines, no more than the valid words (the game's words spelled from the challenge word's letters,
+    // at least minLetters long); restores today's progress and starts the challenge.
+    public void LoadChallenge(ChallengeItem item)
     {
-        if (challengeDesc == null) challengeDesc = Child<Text>("ChallengeDesc");
-        if (textPreview == null) textPreview = Child<TextPreview>("TextPreview");
-        var lines = gameObject.GetComponentsInChildren<LineWord>().Take(lineCount).ToList();
-        while (lines.Count < lineCount) lines.Add(Child<LineWord>("Line" + lines.Count));
+        var words = ExtraWordUtil.getExtraWordList().Where(w => w.Length >= item.minLetters
+            && w.All(c => w.Count(x => x == c) <= item.word.Count(x => x == c))).ToList();
+        var lines = gameObject.GetComponentsInChildren<LineWord>().Take(words.Count).ToList();
         string[] progress = DailyChallenge.GetChallengeProgress() ?? new string[0];
         if (progress.Length == 0) Prefs.challengeProgress = Prefs.challengeHintProgress = Prefs.challengeHintTotalNum = 0;
         for (int i = 0; i < lines.Count; i++)
@@ -55,13 +54,6 @@ public class WordRegion : MonoBehaviour
     public bool ChallengeHint()
     {
         return challenge.challengeHint();
-    }
-
-    T Child<T>(string childName) where T : Component
-    {
-        var go = new GameObject(childName);
-        go.transform.SetParent(transform);
-        return go.AddComponent<T>();
     }
 
     public void refreshChallengeTitle()

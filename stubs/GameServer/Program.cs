@@ -51,6 +51,10 @@ app.Run();
             if (Md5(Md5(Get(p, "ts")) + "YOUR_TOKEN_SALT").Substring(4, 12) != Get(p, "token"))
                 return (200, Reply("403", msg: "invalid token"));
             var words = Load(name == "leveldata_v3" ? "leveldata" : "challenge");
+            // Challenge days are counted from the day of the request, the first three days before it.
+            if (name == "challengedata_v2")
+                for (int i = 0; i < words["items"].AsArray().Count; i++)
+                    words["items"][i]["date"] = DateTime.Now.AddDays(i - 3).ToString("yyyyMMdd");
             return (200, Num(Get(p, "version")) < Num(words["version"]?.ToString())
                 ? Reply("200", words) : Reply("200", msg: "up to date"));
         case "combinedata":

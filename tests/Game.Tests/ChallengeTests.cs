@@ -113,32 +113,40 @@ public class ChallengeTests : GameTest
 
     // 2. Play
 
-    WordRegion Region(int lines, params string[] words)
+    // The game page as the scene holds it, in challenge mode: its Start loads today's first challenge (orange).
+    static WordRegion Page()
     {
+        MainController.setPageType(2);
         var main = Make<MainController>();
         main.buttons = new[] { G("Hint").AddComponent<Button>() };
         Make<Pan>();
-        var region = Make<WordRegion>();
+        var region = main.wordRegion = Make<WordRegion>();
+        region.challengeDesc = T("Desc");
+        region.textPreview = Make<TextPreview>();
         region.tipText = T("Tip");
         region.successText = T("Success");
         region.challengeTitle = T("Title");
-        region.LoadChallenge(new ChallengeItem { word = "orange", minLetters = 3 }, words.ToList(), lines);
+        for (int i = 0; i < 4; i++) G("Line" + i, region.gameObject).AddComponent<LineWord>();
+        Engine.Frame();
         return region;
     }
 
     [Fact]
     public void PlayFillsTheLinesAndWinsTheDay()
     {
-        var region = Region(3, "range", "anger", "organ");
+        var region = Page();
+        Assert.Contains("Challenge words: 0/4", Output);
         region.CheckAnswer("RANGE");
         Assert.True(region.ChallengeHint());
         Assert.True(region.ChallengeHint());
-        Assert.Equal(new[] { "RANGE*", "an---*", "******" }, DailyChallenge.GetChallengeProgress());
+        Assert.Equal("RANGE*", DailyChallenge.GetChallengeProgress()[0]);
+        Assert.Matches("^[a-z]{2}-*\\**$", DailyChallenge.GetChallengeProgress()[1]);
         Assert.False(region.challenge.isHintAll());
 
         region.CheckAnswer("ANGER");
         region.CheckAnswer("ORGAN");
-        Assert.Equal("3/3", region.challengeTitle.text);
+        region.CheckAnswer("GROAN");
+        Assert.Equal("4/4", region.challengeTitle.text);
         Assert.True(MainController.instance.isGameComplete);
         Assert.False(MainController.instance.buttons[0].interactable);
         region.CheckAnswer("ANGER");
@@ -146,27 +154,39 @@ public class ChallengeTests : GameTest
 
         Engine.Wait(1.5f);
         Assert.False(Pan.instance.gameObject.activeSelf);
-        Assert.Equal(new[] { "0", "0", "0", "3", "0", "0" }, Prefs.GetChallengeResultList());
+        Assert.Equal(new[] { "0", "0", "0", "4", "0", "0" }, Prefs.GetChallengeResultList());
         Assert.Equal(1, Prefs.getChallengeLevel());
         Assert.Equal(new[] { day + "_0" }, Prefs.GetChallengeRecords());
         Assert.True(GameObject.Find("DailyChallengeWin(Clone)").activeSelf);
         Assert.Null(DailyChallenge.GetChallengeProgress());
-        region.LoadChallenge(new ChallengeItem { word = "orange" }, new List<string> { "range" }, 3);
-        Assert.False(region.challenge.isHintAll());
+        Assert.False(Page().challenge.isHintAll());
     }
 
     [Fact]
     public void AnswersGoOnTheirHintedLineOrTheNextFreeOne()
     {
-        var region = Region(3, "ear", "are", "gone");
-        region.CheckAnswer("GONE");
-        region.CheckAnswer("GONE");
+        var region = Page();
+        region.CheckAnswer("NEAR");
+        region.CheckAnswer("NEAR");
         Assert.Equal(1, Count(Output, "Tip: You've found this word already"));
+        Prefs.challengeHintTotalNum = 4;
         region.ChallengeHint();
-        Assert.Equal("e--***", region.challenge.lines[1].answer);
-        region.CheckAnswer("EAR");
-        region.CheckAnswer("ARE");
-        Assert.Equal(new[] { "GONE**", "EAR***", "ARE***" }, region.challenge.lines.Select(l => l.answer));
+        Assert.Equal("e---**", region.challenge.lines[1].answer);
+        region.CheckAnswer("EARN");
+        region.CheckAnswer("RAGE");
+        Assert.Equal(new[] { "NEAR**", "EARN**", "RAGE**", "******" }, region.challenge.lines.Select(l => l.answer));
+    }
+
+    [Fact]
+    public void EnteringTodaysChallengeSkipsItsReminder()
+    {
+        CUtils.setNotificationEnable(true);
+        CUtils.setSettingsNotificationChallenge("{\"starttime\":0,\"endtime\":24,\"frequency\":3,\"switcher\":\"ON\"}");
+        Page();
+        Assert.Equal(day, Prefs.lastEnterChallengeTime);
+        AndroidJavaClass.notifications.Clear();
+        LocalNotificationManager.updateNotificationChallenge();
+        Assert.DoesNotContain("setupChallengeNotify", AndroidJavaClass.notifications.Keys);
     }
 
     [Theory]
@@ -175,13 +195,13 @@ public class ChallengeTests : GameTest
     [InlineData("Z", true, "")]
     public void OtherWordsShowTheLengthTipAndTheWrongColour(string word, bool tip, string success)
     {
-        var region = Region(2, "ear");
+        var region = Page();
         region.CheckAnswer(word);
         Assert.Equal(tip, Output.Contains("Tip: Word length should be at least 3 letters."));
         Assert.Contains("Preview wrong: " + word, Output);
         Assert.Contains("fail_dailychallenge {Level=1}", Output);
         Assert.Equal(success, region.successText.text);
-        Assert.Equal(new[] { "******", "******" }, region.challenge.lines.Select(l => l.answer));
+        Assert.All(region.challenge.lines, l => Assert.Equal("******", l.answer));
     }
 
     // The hint's length draw (a private step of challengeHint), by the rule for that many lengths.
@@ -444,7 +464,7 @@ public class ChallengeTests : GameTest
     [InlineData(false, true, "I have finished Chapter 2 in Word Zoo. Come and play with me. #Word Zoo" + Url + "fulfill_level")]
     public void LevelShareCopiesTheBoardAndSharesItsText(bool daily, bool chapter, string text)
     {
-        var region = Region(2, "range");
+        var region = Page();
         region.CheckAnswer("RANGE");
         var letter = T("O", Pan.instance.gameObject);
         G("Hidden", Pan.instance.gameObject, false);

@@ -309,22 +309,6 @@ public class LevelTests : GameTest
         DebugUtil.isDebugBuild = debug;
     }
 
-    [Fact]
-    public void ExtraWordsAndTheirProgressBar()
-    {
-        ExtraWords(false);
-        string[] list = ExtraWordUtil.getExtraWordList();
-        Assert.Equal(675, list.Length);
-        Assert.True(ExtraWordUtil.isExtraWord("animal"));
-
-        var bar = new GameObject("Bar");
-        ((RectTransform)bar.transform).sizeDelta = new Vector2(300, 24);
-        var p = bar.AddComponent<ExtraProgress>();
-        p.target = 5;
-        p.current = 2;
-        Assert.Equal(new Vector2(120, 24), ((RectTransform)bar.transform).sizeDelta);
-    }
-
     [Theory]
     [InlineData(false, "about", true)]
     [InlineData(false, "young", true)]

@@ -404,16 +404,15 @@ public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixtu
     }
 
     [Theory]
-    [InlineData(true, "ON,ON", false, 14, 1)]
-    [InlineData(true, "OFF,ON", false, 7, 1)]
-    [InlineData(true, "OFF,OFF", true, 0, 0)]
-    [InlineData(false, "ON,ON", false, 0, 0)]
-    public void Notifications_RegularWeekAndChallengeReminder(bool enabled, string switchers, bool enteredToday, int regular, int challenge)
+    [InlineData(true, "ON,ON", 14, 1)]
+    [InlineData(true, "OFF,ON", 7, 1)]
+    [InlineData(true, "OFF,OFF", 0, 1)]
+    [InlineData(false, "ON,ON", 0, 0)]
+    public void Notifications_RegularWeekAndChallengeReminder(bool enabled, string switchers, int regular, int challenge)
     {
         CUtils.setNotificationEnable(enabled);
         CUtils.setSettingsNotificationRegular("{\"timeX\":12,\"timeY\":20,\"switchers\":\"" + switchers + "\"}");
         CUtils.setSettingsNotificationChallenge("{\"starttime\":0,\"endtime\":24,\"frequency\":3,\"switcher\":\"ON\"}");
-        if (enteredToday) Prefs.lastEnterChallengeTime = NetManager.getDayTime();
         AndroidJavaClass.notifications.Clear();
 
         LocalNotificationManager.updateNotificationRegular();

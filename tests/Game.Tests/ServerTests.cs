@@ -126,6 +126,7 @@ public class ServerTests : GameTest, IClassFixture<GameServerFixture>
         Fresh();
         Assert.Equal("2", Utils.getWordList().version);
         Assert.Equal("2", ChallengeUtil.getWordList().version);
+        Assert.Equal("parrot", ChallengeUtil.getWordList().items.Find(x => x.date == NetManager.getDayTime()).challenges[0].word);
         Assert.Contains("\"version\":\"2\"", File.ReadAllText(Path.Combine(Data, "leveldata.json")));
         var requests = server.Requests();
         Assert.Contains("GET leveldata_v3 200", requests);
