@@ -12,8 +12,8 @@ public class AdsController : MonoBehaviour
     public static AdsController instance { get { return Singleton.Get(ref _instance); } }
 
     /// <summary>
-    /// Whether a finished rewarded video shows the RewardedVideo dialog; screens that reward the
-    /// video themselves turn it off.
+    /// Whether a finished rewarded video credits the config's rubies and shows the RewardedVideo
+    /// dialog; screens that reward the video themselves turn it off.
     /// </summary>
     public static bool showRewardedVideoDialog = true;
 
@@ -87,7 +87,9 @@ public class AdsController : MonoBehaviour
     {
         Debug.Log("Rewarded video: reward");
         if (OnAdRewarded != null) OnAdRewarded();
-        if (showRewardedVideoDialog && DialogController.live != null && DialogController.live.HasPrefab(DialogType.RewardedVideo))
+        if (!showRewardedVideoDialog) return;
+        CurrencyController.CreditBalance(ConfigController.Config.rewardedVideoAmount, "Rewarded_Video");
+        if (DialogController.live != null && DialogController.live.HasPrefab(DialogType.RewardedVideo))
         {
             DialogController.live.ShowDialog(DialogType.RewardedVideo, DialogShow.OVER_CURRENT, videoPlace);
         }

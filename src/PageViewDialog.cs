@@ -11,6 +11,7 @@ public class PageViewDialog : Dialog
     {
         base.Start();
         if (pageView == null) pageView = GetComponentInChildren<PageView>(true);
+        pageView.OnPageChanged += OnPageChanged;
     }
 
     public virtual void OnPageChanged(int page)

@@ -110,11 +110,13 @@ public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixtu
         Environment.SetEnvironmentVariable("http_proxy", server.Url);
         Environment.SetEnvironmentVariable("FB_USER_ID", user);
         Engine.Reset();
+        ChallengeRecordsManager.AddTodayToNeedSync();
         var home = FbButton<ButtonFbHome>();
         home.OnButtonClick();
         Engine.Frames(10);
         Assert.Contains("userdata_download {State=200}", Output);
         Assert.DoesNotContain("userdata_upload", Output);
+        Assert.Contains(server.Requests(), r => r.StartsWith("POST challengerecord 200 1 days stored userId=" + user));
 
         // The server now holds level 1 (posted as the game posts); the local progress moves on.
         NetDataSync.post(home);
@@ -277,6 +279,8 @@ public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixtu
 
     RewardedButton VideoButton()
     {
+        ConfigController.Config = new GameConfig { rewardedVideoAmount = 10 };
+        AdsController.showRewardedVideoDialog = true;
         Hawk();
         Make<AdsController>();
         var go = new GameObject("Video");
@@ -327,6 +331,7 @@ public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixtu
             Assert.Equal(i, Count(Output, "[Ads] show rewardvideo"));
             Assert.Equal(i, Count(Output, "Rewarded video: closed"));
         }
+        Assert.Equal(20, CurrencyController.GetBalance());
         Assert.Equal((0f, 120), passed[0]);
         Assert.Equal(2, Prefs.watchVideoContinuityCount);
         Assert.True(b.ButtonProgress.GetComponent<Image>().fillAmount > 0.9f);
@@ -349,6 +354,7 @@ public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixtu
     [Fact]
     public void RewardedVideo_RewardAndCloseReachTheLevelClearDialog()
     {
+        ConfigController.Config = new GameConfig { rewardedVideoAmount = 10 };
         Hawk();
         Make<AdsController>();
         Engine.Wait(5.5f);
@@ -367,6 +373,7 @@ public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixtu
         Assert.Contains("Rewarded video: reward\n==============HandleRewardBasedVideoRewarded", Output.Replace("\r", ""));
         Assert.Contains("==============HandleRewardBasedVideoClose", Output);
         Assert.False(d.VideoButton.activeSelf);
+        Assert.Equal(0, CurrencyController.GetBalance());
     }
 
     [Theory]

@@ -18,7 +18,7 @@ public sealed class GameServerFixture : IDisposable
     readonly Process process;
     readonly List<string> lines = new List<string>();
     readonly ManualResetEventSlim listening = new ManualResetEventSlim();
-    readonly HttpClient client = new HttpClient();
+    readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false });
     string url;
     int seen, marks;
 

@@ -97,7 +97,10 @@ public class StartSettingsTests : GameTest
         Make<Sound>();
         var prefab = Prefab<SettingsDialog>("Settings");
         prefab.inboxDot = Child(prefab, "Dot");
-        var dc = Dialogs(prefab, Prefab<Dialog>("HowtoPlay"), Prefab<Dialog>("Inbox"), Prefab<Dialog>("AboutUs"));
+        var howTo = Prefab<PageViewDialog>("HowtoPlay");
+        howTo.nextButton = Child(howTo, "Next");
+        Child(howTo, "Pages").AddComponent<PageView>().pages = new List<GameObject> { Child(howTo, "P1"), Child(howTo, "P2") };
+        var dc = Dialogs(prefab, howTo, Prefab<Dialog>("Inbox"), Prefab<Dialog>("AboutUs"));
         SettingsDialog Open()
         {
             dc.ShowDialog(DialogType.Settings, DialogShow.REPLACE_CURRENT);
@@ -111,6 +114,10 @@ public class StartSettingsTests : GameTest
         Assert.Contains("OpenURL: mailto:", Output);
         s.OnHowToPlayClick();
         Assert.Equal(DialogType.HowtoPlay, dc.current.dialogType);
+        Engine.Frame();
+        var shown = (PageViewDialog)dc.current;
+        shown.OnNextClick();
+        Assert.False(shown.nextButton.activeSelf);
         Open().onInbox();
         Assert.False(MessageManager.inboxTip);
         Assert.Equal(DialogType.Inbox, dc.current.dialogType);
