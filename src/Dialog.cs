@@ -4,9 +4,6 @@ public class Dialog : MonoBehaviour
 {
     public DialogType dialogType;
     [SerializeField] protected internal string from;
-    internal bool hasPrevious;
-    internal DialogType previousType;
-    internal string previousFrom;
     private bool closed;
     private static int escapeFrame = -1;
 

@@ -60,15 +60,6 @@ public class DialogController : MonoBehaviour
                 case DialogShow.REPLACE_CURRENT:
                     top.Close();
                     break;
-                case DialogShow.STACK:
-                    top.gameObject.SetActive(false);
-                    break;
-                case DialogShow.SHOW_PREVIOUS:
-                    dialog.hasPrevious = true;
-                    dialog.previousType = top.dialogType;
-                    dialog.previousFrom = top.from;
-                    top.Close();
-                    break;
             }
         }
         dialogs.Remove(dialog);
@@ -135,16 +126,6 @@ public class DialogController : MonoBehaviour
 
     internal void OnDialogClosed(Dialog dialog)
     {
-        bool wasTop = current == dialog;
-        if (!dialogs.Remove(dialog)) return;
-        if (dialog.hasPrevious)
-        {
-            ShowDialog(dialog.previousType, DialogShow.OVER_CURRENT, dialog.previousFrom);
-        }
-        else if (wasTop && current != null && !current.gameObject.activeSelf)
-        {
-            // A dialog hidden by STACK comes back when the one over it closes.
-            current.gameObject.SetActive(true);
-        }
+        dialogs.Remove(dialog);
     }
 }

@@ -43,11 +43,6 @@ public class MainController : BaseController
         pageType = type;
     }
 
-    public static int getPageType()
-    {
-        return pageType;
-    }
-
     public static bool isNormalState()
     {
         return pageType != 2;
@@ -75,15 +70,7 @@ public class MainController : BaseController
     /// </summary>
     public static void OnChapterShareClick()
     {
-        if (instance != null && instance.levelShareHelper != null)
-        {
-            instance.levelShareHelper.SetIsDailyChallenge(false);
-            instance.levelShareHelper.OnShare();
-        }
-        else
-        {
-            ShareUtil.ShareNative("I have finished a chapter in Word Zoo. Come and play with me. #Word Zoo"
-                + "https://app.appsflyer.com/com.solvario.wordzoo?pid=share&c=fulfill_level", string.Empty, string.Empty, string.Empty);
-        }
+        instance.levelShareHelper.SetIsDailyChallenge(false);
+        instance.levelShareHelper.OnShare();
     }
 }

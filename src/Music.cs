@@ -5,8 +5,6 @@ public class Music : MonoBehaviour
     private static Music _instance;
     public static Music instance { get { return Singleton.Get(ref _instance); } }
 
-    public bool isPaused { get; private set; }
-
     void Awake()
     {
         _instance = this;
@@ -14,7 +12,6 @@ public class Music : MonoBehaviour
 
     public void pause()
     {
-        isPaused = true;
         AudioSource source = GetComponent<AudioSource>();
         if (source != null) source.Pause();
         Debug.Log("Music paused");
@@ -22,7 +19,6 @@ public class Music : MonoBehaviour
 
     public void resume()
     {
-        isPaused = false;
         AudioSource source = GetComponent<AudioSource>();
         if (source != null) source.Play();
         Debug.Log("Music resumed");

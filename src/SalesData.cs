@@ -170,8 +170,8 @@ public class SalesData
     new Sales(0,360,720,2.99f,1.99f),
     new Sales(1,1820,2920,9.99f,9.99f),
     new Sales(2,1820,2920,9.99f,9.99f),
-    new Sales(13,910,1380,4.99f,4.99f),
-    new Sales(14,910,1380,4.99f,4.99f),
+    new Sales(13,910,1380,4.99f,9.99f),
+    new Sales(14,910,1380,4.99f,9.99f),
     new Sales(15,3640,6580,19.99f,19.99f),
     new Sales(16,9090,18180,49.99f,49.99f)};
 

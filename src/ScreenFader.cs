@@ -12,7 +12,7 @@ public class ScreenFader : MonoBehaviour
 
     public CanvasGroup cover;
     public float duration = 0.3f;
-    public float alpha { get; private set; }
+    private float alpha;
 
     void Awake()
     {

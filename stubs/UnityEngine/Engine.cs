@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop (frames, lifecycle calls, coroutines, Invoke, Destroy, Instantiate) plus Time, Input, Screen and yield instructions.
+// Stand-in for Unity's player loop (frames, lifecycle calls, coroutines, Destroy, Instantiate) plus Time, Input, Screen and yield instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;

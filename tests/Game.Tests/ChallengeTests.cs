@@ -69,7 +69,7 @@ public class ChallengeTests : GameTest
         MainController.setPageType(1);
         Make<ButtonGotoChallenge>().OnButtonClick();
         Assert.Equal(4, Scene);
-        Assert.Equal(2, MainController.getPageType());
+        Assert.False(MainController.isNormalState());
         Assert.Contains("dailychallenge_click {From=Home}", Output);
         Assert.Contains("Sound: Default", Output);
 
@@ -95,7 +95,7 @@ public class ChallengeTests : GameTest
         if (coin) ((ChallengeCoinDialog)dialog).GoToDailyChallenge(); else ((UnlockChallenge)dialog).OnChallengeClick();
         Engine.Frame();
         Assert.Equal(scene, Scene);
-        Assert.Equal(scene == 4 ? 2 : 1, MainController.getPageType());
+        Assert.Equal(scene != 4, MainController.isNormalState());
         Assert.True(Output.IndexOf("Scene loaded: " + scene) < Output.IndexOf("Dialog closed"));
         Assert.Equal(1, Count(Output, "DailyChallenge_Unlock_POPUP"));
         Assert.Contains("click=challenge", Output);
@@ -293,7 +293,7 @@ public class ChallengeTests : GameTest
         Assert.Equal(20, CurrencyController.GetBalance());
         win.OnNextClicked();
         Assert.Equal(4, Scene);
-        Assert.Equal(2, MainController.getPageType());
+        Assert.False(MainController.isNormalState());
     }
 
     [Theory]
@@ -395,7 +395,7 @@ public class ChallengeTests : GameTest
         Assert.Equal(1, Count(Output, "[Share]"));
         cal.OnApplicationPause(false);
         Assert.Equal(4, Scene);
-        Assert.Equal(1, MainController.getPageType());
+        Assert.True(MainController.isNormalState());
         Assert.Equal(1, Count(Output, "popup_challengeFinish {"));
 
         Make<DialogController>();
@@ -421,7 +421,7 @@ public class ChallengeTests : GameTest
         Assert.Equal(stars, CalendarScenceController.GetTodayAnimedStar());
         cal.Challenge();
         Assert.Equal(4, Scene);
-        Assert.Equal(stars == 3 ? 1 : 2, MainController.getPageType());
+        Assert.Equal(stars == 3, MainController.isNormalState());
         Assert.Contains("popup_challengeFinish {click=finish}", Output);
     }
 

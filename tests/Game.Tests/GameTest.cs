@@ -21,9 +21,12 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
         Environment.SetEnvironmentVariable("FB_USER_ID", null);
         Engine.Reset();
-        // The game's static state that outlives a scene: the page type, the cached word lists, and
-        // purchase reports a former test left queued (the engine no longer runs them).
+        // The game's static state that outlives a scene: the page type, the config (as the first scene sets it), the
+        // rewarded video's dialog switch, the cached word lists, and purchase reports a former test left queued (the
+        // engine no longer runs them).
         MainController.setPageType(1);
+        ConfigController.Config = new GameConfig { rewardedVideoAmount = 10 };
+        AdsController.showRewardedVideoDialog = true;
         ForgetWordLists();
         var reports = typeof(PurchasePostManager);
         ((System.Collections.IList)reports.GetField("datas", Hidden).GetValue(null)).Clear();

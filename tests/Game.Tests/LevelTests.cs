@@ -205,8 +205,20 @@ public class LevelTests : GameTest
         int reward = Bravivio.Utils.getSubSection(w, s, l).reward;
         if (tap == "share")
         {
+            // The game page under the dialog, with its level share helper.
+            var page = Make<MainController>();
+            var share = page.levelShareHelper = page.gameObject.AddComponent<LevelShareHelper>();
+            share.captureCamera = page.gameObject.AddComponent<Camera>();
+            share.canvasRect = share.captureRect = (RectTransform)page.transform;
+            share.wordRegion = new GameObject("Region");
+            share.panRegion = new GameObject("Pan");
+            share.wordPanel = new GameObject("WordPanel");
+            share.panPanel = new GameObject("PanPanel");
+            share.textTitle = page.gameObject.AddComponent<Text>();
+            share.textTitle.text = "Chapter 1";
             d.OnShareClick();
-            Assert.Contains("[Share]", Output);
+            Engine.Frame();
+            Assert.Contains("[Share] I have finished Chapter 1 in Word Zoo.", Output);
             Engine.Pause(true);
             Assert.Equal(before, CurrencyController.GetBalance());
             Engine.Pause(false);

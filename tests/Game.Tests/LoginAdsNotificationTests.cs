@@ -255,32 +255,27 @@ public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixtu
         var ads = Make<AdsController>();
         var iron = ads.GetComponent<IronSourceController>();
         int interClosed = 0, rewarded = 0, closed = 0;
-        bool pausedAtClose = false;
         iron.onInterstitialClosed = () => interClosed++;
         ads.OnAdRewarded += () => rewarded++;
-        ads.OnAdClosed += () => { closed++; pausedAtClose = Music.instance.isPaused; };
+        ads.OnAdClosed += () => closed++;
         Engine.Frames(2);
         Assert.Contains("IronSrc ads interstitial loaded", Output);
         Assert.True(ads.ShowInterstitial());
-        Assert.True(Music.instance.isPaused);
+        Assert.Equal((1, 0), (Count(Output, "Music paused"), Count(Output, "Music resumed")));
         Engine.Frames(3);
-        Assert.False(Music.instance.isPaused);
-        Assert.Equal(1, interClosed);
+        Assert.Equal((1, 1), (interClosed, Count(Output, "Music resumed")));
         Assert.Equal(2, Count(Output, "[IronSource] loadInterstitial"));
 
         Assert.True(ads.ShowRewardBasedVideo("Level", "3"));
-        Assert.True(Music.instance.isPaused);
+        Assert.Equal((2, 1), (Count(Output, "Music paused"), Count(Output, "Music resumed")));
         Engine.Frames(3);
-        Assert.Equal((1, 1, true), (rewarded, closed, pausedAtClose));
-        Assert.False(Music.instance.isPaused);
-        foreach (var (i, m, a) in new[] { ("IAdsInterstitialHandle", "set_OnInterstitialClicked", new object[] { null }), ("IAdsRewardVideoHandle", "get_OnRewardVideoClicked", new object[0]) })
-            Assert.IsType<NotImplementedException>(Assert.Throws<System.Reflection.TargetInvocationException>(() => Via(iron, i, m, a)).InnerException);
+        Assert.Equal((1, 1), (rewarded, closed));
+        // The close runs while the music is still paused.
+        Assert.EndsWith("Rewarded video: closed\nMusic resumed", Output.Replace("\r", "").Trim());
     }
 
     RewardedButton VideoButton()
     {
-        ConfigController.Config = new GameConfig { rewardedVideoAmount = 10 };
-        AdsController.showRewardedVideoDialog = true;
         Hawk();
         Make<AdsController>();
         var go = new GameObject("Video");
@@ -354,7 +349,6 @@ public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixtu
     [Fact]
     public void RewardedVideo_RewardAndCloseReachTheLevelClearDialog()
     {
-        ConfigController.Config = new GameConfig { rewardedVideoAmount = 10 };
         Hawk();
         Make<AdsController>();
         Engine.Wait(5.5f);

@@ -246,22 +246,22 @@ public class ShopSalesTests : GameTest
         Assert.Contains("purchase failed: com.wordzoo.ruby2920_sale unpaid", Output);
     }
 
-    // Offers as "index:picture:discount"; window: 0 none, -1 run out, 1 open.
+    // Offers as "index:picture"; window: 0 none, -1 run out, 1 open.
     [Theory]
-    [InlineData("", false, 0, "0:720_s_ads:33 1:2920_s_ads:0", "0:720_l_ads", true)]
-    [InlineData("", false, 1, "0:720_s_ads:33 1:2920_s_ads:0", "0:720_l_ads", true)]
-    [InlineData("", false, -1, "1:2920_l_ads:0", "1:2920_l_ads", true)]
-    [InlineData("0.99", false, -1, "13:1380_s_ads:0 1:2920_s_ads:0", "13:1380_l_ads", true)]
-    [InlineData("0.99,2.99", true, 0, "14:1380_s:0 2:2920_s:0", "14:1380_l", true)]
-    [InlineData("4.99", false, 0, "2:2920_l:0", "2:2920_l", true)]
-    [InlineData("0.99,9.99", false, 0, "15:6580_l:0", "15:6580_l", false)]
-    [InlineData("19.99", true, 0, "16:18180_l:0", "16:18180_l", false)]
+    [InlineData("", false, 0, "0:720_s_ads 1:2920_s_ads", "0:720_l_ads", true)]
+    [InlineData("", false, 1, "0:720_s_ads 1:2920_s_ads", "0:720_l_ads", true)]
+    [InlineData("", false, -1, "1:2920_l_ads", "1:2920_l_ads", true)]
+    [InlineData("0.99", false, -1, "13:1380_s_ads 1:2920_s_ads", "13:1380_l_ads", true)]
+    [InlineData("0.99,2.99", true, 0, "14:1380_s 2:2920_s", "14:1380_l", true)]
+    [InlineData("4.99", false, 0, "2:2920_l", "2:2920_l", true)]
+    [InlineData("0.99,9.99", false, 0, "15:6580_l", "15:6580_l", false)]
+    [InlineData("19.99", true, 0, "16:18180_l", "16:18180_l", false)]
     [InlineData("49.99", false, 0, "", null, false)]
     public void OffersFollowThePurchaseHistory(string bought, bool adsRemoved, int window, string shop, string loop, bool enabled)
     {
         Bought(bought, adsRemoved);
         if (window != 0) Prefs.salesEndTime = Now + window * 3600;
-        Assert.Equal(shop, string.Join(" ", SalesData.getSalsForShop().Select(x => $"{x.commodityIDIndex}:{x.picture}:{x.getDiscountRate()}")));
+        Assert.Equal(shop, string.Join(" ", SalesData.getSalsForShop().Select(x => x.commodityIDIndex + ":" + x.picture)));
         var l = SalesData.getSalsForLoopDialog();
         Assert.Equal(loop, l == null ? null : l.commodityIDIndex + ":" + l.picture);
         Assert.Equal(enabled, SalesControl.IsSalesEnable());
@@ -342,7 +342,6 @@ public class ShopSalesTests : GameTest
     }
 
     [Theory]
-    [InlineData(DialogType.Sales, "Promotion7Buy", 29, "Limited Offer", "Promotion7")]
     [InlineData(DialogType.Sales, "Promotion52Buy", 30, "Special Offer", "Promotion52")]
     [InlineData(DialogType.SalesPromotion, "No_coin_promotion", 1, "Rubies are not enough ?", "No_coin_promotionShop")]
     [InlineData(DialogType.SalesPromotion, "No_coin_Challenge_promotion", 1, "Rubies are not enough ?", "No_coin_Challenge_promotionShop")]

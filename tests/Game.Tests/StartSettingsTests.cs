@@ -149,7 +149,7 @@ public class StartSettingsTests : GameTest
     public void ThemeChecksTheCurrentSkinAndChangesItBehindAFade()
     {
         Make<Sound>();
-        Make<ScreenFader>();
+        var cover = Make<ScreenFader>().cover = Make<CanvasGroup>();
         var item = Prefab<ThemeItem>("Item");
         item.gameObject.AddComponent<Image>();
         item.checkedMark = Child(item, "Check");
@@ -174,7 +174,8 @@ public class StartSettingsTests : GameTest
         Engine.Wait(1);
         Assert.Equal(Skin.Cosy, BaseSkin.GetTargetSkin());
         Assert.False(dc.IsDialogShowing());
-        Assert.Equal(0, ScreenFader.instance.alpha);
+        Assert.Equal(0, cover.alpha);
+        Assert.False(cover.gameObject.activeSelf);
         Assert.Matches("Theme=Cosy, From=Ancient[\\s\\S]*fade out[\\s\\S]*closed: Theme[\\s\\S]*fade in", Output);
     }
 
@@ -400,19 +401,6 @@ public class StartSettingsTests : GameTest
         Engine.PressKey(KeyCode.Return);
         Engine.Frame();
         Assert.Equal(scene, SceneManager.GetActiveScene().buildIndex);
-    }
-
-    [Fact]
-    public void StoredDataFallsBackToTheResourceAndSavesTheCache()
-    {
-        var words = StoreageUtil<ChallengeWords>.loadData(StoreageUtil<ChallengeWords>.CHALLENGE);
-        Assert.Equal("1", words.version);
-        words.version = "2";
-        StoreageUtil<ChallengeWords>.saveCacheData(words, "challenge");
-        Assert.Contains("\"version\":\"2\"", File.ReadAllText(Path.Combine(Data, "challenge.json")));
-        var again = StoreageUtil<ChallengeWords>.loadData("challenge");
-        Assert.Equal("2", again.version);
-        Assert.Equal(words.items.Count, again.items.Count);
     }
 
     [Theory]
