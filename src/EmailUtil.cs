@@ -4,7 +4,7 @@ using UnityEngine;
 public static class EmailUtil
 {
     const string ADDRESS = "support@wordgame-api.example";
-    const string SUBJECT = "Word Zoo Feedback";
+    const string SUBJECT = "Feedback";
 
     public static void ContactUs(string content)
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 public class ChallengeTests : GameTest
 {
-    const string Url = "https://app.appsflyer.com/com.solvario.wordzoo?pid=share&c=";
+    const string Url = "?pid=share&c=";
     static readonly string[] Words = { "orange", "market", "parent", "forest", "hunter", "danger", "winter" };
     readonly string day = NetManager.getDayTime();
     readonly Challenge shipped;
@@ -455,14 +455,15 @@ public class ChallengeTests : GameTest
         Engine.Frame();
         string file = Path.Combine(Data, "challenge_share.png");
         Assert.True(File.Exists(file));
-        Assert.Contains("I have finished the challenge today. Come and have a try. #Word Zoo" + Url + "fulfill_challenge file=" + file + "\n", Output);
+        Assert.Contains("[Share] What a challenging word game! I have finished the challenge today. Come and have a try. #", Output);
+        Assert.Contains(Url + "fulfill_challenge file=" + file + "\n", Output);
     }
 
     [Theory]
-    [InlineData(true, false, "Come and help me complete the daily challenge! #Word Zoo" + Url + "ask_challenge")]
-    [InlineData(false, false, "What words can you find? Come and help me! #Word Zoo" + Url + "ask_level")]
-    [InlineData(false, true, "I have finished Chapter 2 in Word Zoo. Come and play with me. #Word Zoo" + Url + "fulfill_level")]
-    public void LevelShareCopiesTheBoardAndSharesItsText(bool daily, bool chapter, string text)
+    [InlineData(true, false, "Come and help me complete the daily challenge! #", "ask_challenge")]
+    [InlineData(false, false, "What words can you find? Come and help me! #", "ask_level")]
+    [InlineData(false, true, "I have finished Chapter 2 in ", "fulfill_level")]
+    public void LevelShareCopiesTheBoardAndSharesItsText(bool daily, bool chapter, string text, string tag)
     {
         var region = Page();
         region.CheckAnswer("RANGE");
@@ -483,7 +484,8 @@ public class ChallengeTests : GameTest
         share.SetTitleText("Chapter 2");
         if (chapter) share.OnShare(); else share.OnAskFriend();
         Engine.Frame();
-        Assert.Contains("[Share] " + text + " file=" + Path.Combine(Data, "level_ask_friends.png") + "\n", Output);
+        Assert.Contains("[Share] " + text, Output);
+        Assert.Contains(Url + tag + " file=" + Path.Combine(Data, "level_ask_friends.png") + "\n", Output);
         var copy = share.wordPanel.transform.GetChild(0).gameObject;
         Assert.Null(copy.GetComponent<WordRegion>());
         Assert.Empty(copy.GetComponentsInChildren<LineWord>());

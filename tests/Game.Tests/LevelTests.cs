@@ -218,7 +218,7 @@ public class LevelTests : GameTest
             share.textTitle.text = "Chapter 1";
             d.OnShareClick();
             Engine.Frame();
-            Assert.Contains("[Share] I have finished Chapter 1 in Word Zoo.", Output);
+            Assert.Contains("[Share] I have finished Chapter 1 in ", Output);
             Engine.Pause(true);
             Assert.Equal(before, CurrencyController.GetBalance());
             Engine.Pause(false);

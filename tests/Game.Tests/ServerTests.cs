@@ -420,8 +420,8 @@ public class ServerTests : GameTest, IClassFixture<GameServerFixture>
         shop.BuyProduct(3, "Shop");
         Engine.Frames(3);
         var requests = server.Requests();
-        Assert.EndsWith("&goods=com.wordzoo.ruby120&price=0.99&from=Shop&status=unpaid", requests[0]);
-        Assert.EndsWith("&goods=com.wordzoo.ruby120&price=0.99&from=Shop&status=success", requests[1]);
+        Assert.EndsWith("&goods=ruby120&price=0.99&from=Shop&status=unpaid", requests[0]);
+        Assert.EndsWith("&goods=ruby120&price=0.99&from=Shop&status=success", requests[1]);
         Assert.StartsWith("POST iapreport 200 deviceType=1&deviceId=" + SystemInfo.deviceUniqueIdentifier + "&timestamp=", requests[1]);
         Assert.Equal("GET iapnum 200", requests[2]);
         Assert.Equal(1, Prefs.purchaseSuccessNumber);

@@ -124,7 +124,7 @@ public class ShopSalesTests : GameTest
         shop.OnBuyProduct(2);
         shop.onRestore();
         Engine.Frames(2);
-        Assert.Contains("[Store] purchase failed: com.wordzoo.ruby910_noads unpaid", Output);
+        Assert.Contains("[Store] purchase failed: ruby910_noads unpaid", Output);
         Assert.Contains("[Store] restore purchases", Output);
         Assert.True(shop != null && DialogController.instance.current == shop);
         Assert.False(CUtils.IsBuyItem());
@@ -136,11 +136,11 @@ public class ShopSalesTests : GameTest
     }
 
     [Theory]
-    [InlineData(false, "Android", 2, "com.wordzoo.ruby910_noads")]
-    [InlineData(false, "Android", 5, "com.wordzoo.ruby9090_noads")]
-    [InlineData(true, "Android", 2, "com.wordzoo.ruby910")]
-    [InlineData(true, "IPhonePlayer", 5, "com.wordzoo.ruby9090")]
-    [InlineData(true, "IPhonePlayer", 0, "com.wordzoo.ruby120")]
+    [InlineData(false, "Android", 2, "ruby910_noads")]
+    [InlineData(false, "Android", 5, "ruby9090_noads")]
+    [InlineData(true, "Android", 2, "ruby910")]
+    [InlineData(true, "IPhonePlayer", 5, "ruby9090")]
+    [InlineData(true, "IPhonePlayer", 0, "ruby120")]
     public void ShopSlotsBuyTheNoAdsItemsOnlyWhileAdsShow(bool adsRemoved, string platform, int slot, string product)
     {
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
@@ -229,7 +229,7 @@ public class ShopSalesTests : GameTest
 
         h.pSales2.OnBuyClick();
         Engine.Frame();
-        Assert.Contains("purchase failed: com.wordzoo.ruby2920_sale_noads unpaid", Output);
+        Assert.Contains("purchase failed: ruby2920_sale_noads unpaid", Output);
         Assert.True(shop != null);
 
         shop.Close();
@@ -243,7 +243,7 @@ public class ShopSalesTests : GameTest
         Assert.Equal("2920_l", h.pSales1.salesIcon.sprite.name);
         Assert.Equal("$9.99", Txt(h.PriceSale3));
         h.pSales1.OnBuyClick();
-        Assert.Contains("purchase failed: com.wordzoo.ruby2920_sale unpaid", Output);
+        Assert.Contains("purchase failed: ruby2920_sale unpaid", Output);
     }
 
     // Offers as "index:picture"; window: 0 none, -1 run out, 1 open.
@@ -316,7 +316,7 @@ public class ShopSalesTests : GameTest
         sales.OnBuyClick();
         Engine.Frame();
         Assert.Contains("promotion_page {click=buy, from=Promotion7Buy, level=1, pack=sale_720_noads}", Output);
-        Assert.Contains("purchase failed: com.wordzoo.ruby720_sale_noads unpaid", Output);
+        Assert.Contains("purchase failed: ruby720_sale_noads unpaid", Output);
         Assert.True(sales != null);
         sales.OnGotoShopClick();
         Engine.Frame();

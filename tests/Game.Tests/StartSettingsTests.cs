@@ -141,7 +141,7 @@ public class StartSettingsTests : GameTest
         s.OnShareClick();
         Assert.Equal(new byte[] { 1 }, File.ReadAllBytes(file));
         Assert.Equal(2, Count("[Share] I found a cool free word puzzle game"));
-        Assert.Contains("com.solvario.wordzoo?pid=share&c=setting file=" + file, Output);
+        Assert.Contains("?pid=share&c=setting file=" + file, Output);
         Assert.Equal(2, Count("[Umeng] Event: 103 {From=0}"));
     }
 
