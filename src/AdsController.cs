@@ -66,8 +66,6 @@ public class AdsController : MonoBehaviour
         parameters.Add("place", place);
         parameters.Add("level", level);
         FacebookUtil.LogAppEvent("rewarded_video", null, parameters);
-        // IronSource answers with its readiness after the show, which is false by then; the
-        // video was ready, so it is showing.
         rewardVideo.ShowRewardVideo();
         return true;
     }

@@ -60,18 +60,24 @@ public class AndroidLogE : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            GetInstance().Datas.Enqueue(data);
+            lock (GetInstance().Datas) GetInstance().Datas.Enqueue(data);
             GetInstance().currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(GetInstance().ShowLogE));
         }
     }
 
     private void ShowLogE()
     {
-        // Guards against a post that finds the queue already drained.
-        if (Datas.Count <= 0) return;
+        string line;
+        // The UI thread dequeues what the Unity thread enqueues, so both hold the queue's lock.
+        lock (Datas)
+        {
+            // Guards against a post that finds the queue already drained.
+            if (Datas.Count <= 0) return;
+            line = GetInstance().Datas.Dequeue();
+        }
         AndroidJavaClass LogClass = new AndroidJavaClass("android.util.Log");
         AndroidJavaObject tag = new AndroidJavaObject("java.lang.String", "Unity_SystemToast");
-        AndroidJavaObject obj = new AndroidJavaObject("java.lang.String", GetInstance().Datas.Dequeue());
+        AndroidJavaObject obj = new AndroidJavaObject("java.lang.String", line);
         // Writes at error level under the tag "Unity_SystemToast". Filter logcat by that tag.
         LogClass.CallStatic<int>("e", new object[]{
             tag,obj

@@ -36,6 +36,7 @@ public class ChallengeShareHelper : MonoBehaviour
         texture.ReadPixels(new Rect(x, y, width, height), 0, 0);
         texture.Apply();
         byte[] bytes = texture.EncodeToPNG();
+        Destroy(texture);
 
         camera.targetTexture = null;
         RenderTexture.active = null;
@@ -86,7 +87,7 @@ public class ChallengeShareHelper : MonoBehaviour
     public void OnShare()
     {
         string shareText = "What a challenging word game! I have finished the challenge today. Come and have a try. #Word Zoo";
-        shareText += GetShareUrl();
+        shareText += " " + GetShareUrl();
         ShareImage(shareText);
     }
 

@@ -8,7 +8,7 @@ using DG.Tweening;
 public class ChallengeWinController : BaseController
 {
 	/// <summary>
-	/// Static, so it outlives this screen; Awake appends to it each time the scene loads, and it
+	/// Static, so it outlives this screen; Awake fills it anew each time the scene loads, and it
 	/// stays indexed by category position.
 	/// </summary>
 	static List<int> SCORE=new List<int>();
@@ -58,6 +58,7 @@ public class ChallengeWinController : BaseController
 			// Comma-separated reward per word category, in display order; a parse failure or a
 			// missing reward text drops to the fixed defaults below.
 			string[] arr= CombineDataUtils.getSettingsGlobal().dailyChallengeReward.Split(',');
+			SCORE.Clear();
 			for (int i = 0; i < arr.Length; i++) {
 				SCORE.Add(int.Parse(arr[i]));
 				rewardTxts[i].text = arr[i];

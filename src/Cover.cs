@@ -22,7 +22,14 @@ public class Cover : MonoBehaviour {
 	
 	void OnLevelFinishedLoading (Scene scene, LoadSceneMode mode) {
 		UpdateCover ();
+		UICamera.instance.onScreenSizeChanged -= UpdateCover;
 		UICamera.instance.onScreenSizeChanged += UpdateCover;
+	}
+
+	void OnDestroy () {
+		// Looked up first, as UICamera.instance would make a camera when none is left.
+		if (FindObjectsOfType<UICamera> ().Length > 0)
+			UICamera.instance.onScreenSizeChanged -= UpdateCover;
 	}
 
 	private void UpdateCover(){
@@ -44,9 +51,9 @@ public class Cover : MonoBehaviour {
 		float def_x = UICamera.instance.landscape ? 400 : 800;
 		float def_y = UICamera.instance.landscape ? 800 : 400;
 
-		// A bar smaller than the gap grows to exactly w; otherwise it resets to the orientation
-		// default.
-		if (left.sizeDelta.x < w) {
+		// Where the orientation default is smaller than the gap, the bar is exactly w; otherwise it
+		// is the default.
+		if (def_x < w) {
 			left.sizeDelta = new Vector2 (w, left.sizeDelta.y);
 			right.sizeDelta = new Vector2 (w, right.sizeDelta.y);
 		} else {
@@ -54,7 +61,7 @@ public class Cover : MonoBehaviour {
 			right.sizeDelta = new Vector2 (def_x, right.sizeDelta.y);
 		}
 		
-		if (above.sizeDelta.y < h) {
+		if (def_y < h) {
 			above.sizeDelta = new Vector2 (above.sizeDelta.x, h);
 			below.sizeDelta = new Vector2 (below.sizeDelta.x, h);
 		} else {

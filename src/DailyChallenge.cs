@@ -71,9 +71,9 @@ public class DailyChallenge
             string answer = line.answer.Replace("*", string.Empty).Replace("-", string.Empty);
             //选择挑战词
             string hintCh = getChallengeCharacter(answer, Prefs.challengeHintTotalNum);
-            // A result longer than the letter count means the chosen word is already fully
-            // revealed on this line, so the hint moves on to the next line.
-            if (hintCh.Length > Prefs.challengeHintTotalNum)
+            // A result no longer than the letters shown means no word is left to reveal on this
+            // line (the chosen word is already fully revealed), so the hint moves on to the next line.
+            if (hintCh.Length <= answer.Length)
             {
                 //已经显示提示答案
                 if (Prefs.challengeHintProgress == Prefs.challengeProgress)
@@ -417,9 +417,8 @@ public class DailyChallenge
 
     public void checkChallengeAnswer(string checkWord)
     {
-        // Compares without ignoring case, so a word is only treated as found if it matches the
-        // stored casing.
-        LineWord findLine = lines.Find((x) => { return x.answer.Replace("*", string.Empty) == checkWord; });
+        // A solved line (uppercase first letter) matches in any case; hinted lowercase letters never match.
+        LineWord findLine = lines.Find((x) => { return Char.IsUpper(x.answer, 0) && x.answer.Replace("*", string.Empty).Equals(checkWord, StringComparison.OrdinalIgnoreCase); });
         if (findLine != null)
         {
             wordRegion.showTips("You've found this word already");

@@ -61,6 +61,7 @@ public class IronSourceController : MonoBehaviour,IAdsInterstitialHandle,IAdsRew
 		//Invoked when Interstitial ad failed to show.
 		IronSourceEvents.onInterstitialAdShowFailedEvent += (IronSourceError error)=>{
 			Debug.LogError("IronSrc ads interstitial show failed:"+error.getDescription());
+			Music.instance.resume();
 		};
 
 		#endregion
@@ -68,7 +69,7 @@ public class IronSourceController : MonoBehaviour,IAdsInterstitialHandle,IAdsRew
 	
 	public void showInterstitial(){
 		if(isInterstitialReady()){
-			// Music pauses only when an ad is ready to show; the close callbacks resume it.
+			// Music pauses only when an ad is ready to show; the close and show-failure callbacks resume it.
 			Music.instance.pause();
 			IronSource.Agent.showInterstitial();
 		}
@@ -187,17 +188,19 @@ public class IronSourceController : MonoBehaviour,IAdsInterstitialHandle,IAdsRew
 	void IAdsRewardVideoHandle.LoadRewardedVideo() {}
 	
 	/// <summary>
-	/// Returns a readiness check made after the show request, not confirmation that the ad was
+	/// Returns whether the ad was ready when the show was requested, not confirmation that it was
 	/// shown.
 	/// </summary>
 	bool IAdsInterstitialHandle.ShowInterstitial() {
+		bool ready = isInterstitialReady();
 		showInterstitial();
-		return isInterstitialReady();
+		return ready;
 	}
 	
 	bool IAdsRewardVideoHandle.ShowRewardVideo() {
+		bool ready = isRewardVideoReady();
 		showRewardVideo();
-		return isRewardVideoReady();
+		return ready;
 	}
 	
 	void IAdsInterstitialHandle.DestoryInterstitial() {}

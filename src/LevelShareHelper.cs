@@ -52,6 +52,7 @@ public class LevelShareHelper : MonoBehaviour
         texture.ReadPixels(new Rect(x, y, width, height), 0, 0);
         texture.Apply();
         byte[] bytes = texture.EncodeToPNG();
+        Destroy(texture);
 
         camera.targetTexture = null;
         RenderTexture.active = null;
@@ -151,12 +152,12 @@ public class LevelShareHelper : MonoBehaviour
         if (isDailyChallenge)
         {
             text = "Come and help me complete the daily challenge! #Word Zoo";
-            text += GetChallengeShareUrl();
+            text += " " + GetChallengeShareUrl();
         }
         else
         {
             text = "What words can you find? Come and help me! #Word Zoo";
-            text += GetShareUrl();
+            text += " " + GetShareUrl();
         }
         return text;
     }
@@ -185,7 +186,7 @@ public class LevelShareHelper : MonoBehaviour
     public void OnShare()
     {
         string shareText = string.Format("I have finished {0} in Word Zoo. Come and play with me. #Word Zoo", textTitle.text);
-        shareText += GetChapterShareUrl();
+        shareText += " " + GetChapterShareUrl();
         ShareImage(shareText);
     }
 

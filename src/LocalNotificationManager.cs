@@ -465,9 +465,9 @@ public class LocalNotificationManager
 		{
 			target = 0;
 		}
-		// The result depends only on frequency. Example: frequency 3 gives 3 * 3,600,000 =
-		// 10,800,000 ms.
-		return retval * ONE_HOUR;
+		// Hours until the target, or zero (no reminder) past the end hour. Example: starttime 10,
+		// endtime 20, frequency 3 gives 3h at 12h, 5h at 5h and zero at 18h.
+		return target == 0 ? 0 : (target - hour) * ONE_HOUR;
 	}
 	
 	

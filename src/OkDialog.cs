@@ -13,7 +13,6 @@ public class OkDialog : Dialog
 		if (onOkClick != null) {
 			onOkClick ();
 		}
-		Sound.instance.PlayButton (Sound.Button.Default);
 		Close ();
 	}
 }

@@ -29,7 +29,7 @@ public class SettingsDialog : Dialog
         Sound.instance.PlayButton(Sound.Button.Default);
         string shareURL = GetShareUrl();
 
-        string shareText = "I found a cool free word puzzle game that has more than 1000 levels with cool graphic. Check it out! #Word Zoo" + shareURL;
+        string shareText = "I found a cool free word puzzle game that has more than 1000 levels with cool graphic. Check it out! #Word Zoo " + shareURL;
         ShareUtil.ShareNative(shareText, getShareFilePath("Image/share"), string.Empty, string.Empty);
 
         Dictionary<string, string> dict = new Dictionary<string, string>();

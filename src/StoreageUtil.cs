@@ -46,10 +46,12 @@ public class StoreageUtil<T>
 
         try
         {
-            StreamReader sr = new StreamReader(CACHE_PATH + jsonPath + ".json");
-            string json = sr.ReadToEnd();
-            dataContent = JsonUtility.FromJson<T>(json);
-            sr.Close();
+            using (StreamReader sr = new StreamReader(CACHE_PATH + jsonPath + ".json"))
+            {
+                string json = sr.ReadToEnd();
+                dataContent = JsonUtility.FromJson<T>(json);
+                sr.Close();
+            }
         }
         catch (Exception)
         {

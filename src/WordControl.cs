@@ -145,6 +145,10 @@ public class WordControl : MonoBehaviour
                 }
             });
         }
+        else
+        {
+            isUIEnable = true;
+        }
     }
 
 

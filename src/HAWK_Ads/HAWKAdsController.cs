@@ -66,7 +66,7 @@ public class HAWKAdsController : MonoBehaviour, IAdsInterstitialHandle, IAdsRewa
 
     /// <summary>
     /// Also serves as "banner is showing". It is set on the first successful banner load and
-    /// cleared only by RemoveBanner.
+    /// cleared by RemoveBanner and DestoryBanner.
     /// </summary>
     private bool bannerLoadSuccessed;
 
@@ -514,7 +514,7 @@ public class HAWKAdsController : MonoBehaviour, IAdsInterstitialHandle, IAdsRewa
         }
     }
 
-    public void OnDestory()
+    public void OnDestroy()
     {
         Destroy();
     }
@@ -735,10 +735,11 @@ public class HAWKAdsController : MonoBehaviour, IAdsInterstitialHandle, IAdsRewa
     }
 
     /// <summary>
-    /// Unlike RemoveBanner, this leaves bannerLoadSuccessed set and does not raise onBannerRemoved.
+    /// Like RemoveBanner, this clears bannerLoadSuccessed, but it does not raise onBannerRemoved.
     /// </summary>
     void IAdsBannerHandle.DestoryBanner()
     {
+        bannerLoadSuccessed = false;
         Destroy(HAWK_Ads.ADS_Type.Banner);
     }
 

@@ -167,11 +167,14 @@ public class ChallengeTests : GameTest
     {
         var region = Page();
         region.CheckAnswer("NEAR");
-        region.CheckAnswer("NEAR");
+        region.CheckAnswer("near");
         Assert.Equal(1, Count(Output, "Tip: You've found this word already"));
         Prefs.challengeHintTotalNum = 4;
         region.ChallengeHint();
         Assert.Equal("e---**", region.challenge.lines[1].answer);
+        // Once the word is all shown, the next hint moves on to the next line.
+        for (int i = 0; i < 4; i++) region.ChallengeHint();
+        Assert.Equal(("earn**", 2), (region.challenge.lines[1].answer, Prefs.challengeHintProgress));
         region.CheckAnswer("EARN");
         region.CheckAnswer("RAGE");
         Assert.Equal(new[] { "NEAR**", "EARN**", "RAGE**", "******" }, region.challenge.lines.Select(l => l.answer));
@@ -181,7 +184,7 @@ public class ChallengeTests : GameTest
     public void EnteringTodaysChallengeSkipsItsReminder()
     {
         CUtils.setNotificationEnable(true);
-        CUtils.setSettingsNotificationChallenge("{\"starttime\":0,\"endtime\":24,\"frequency\":3,\"switcher\":\"ON\"}");
+        CUtils.setSettingsNotificationChallenge("{\"starttime\":0,\"endtime\":26,\"frequency\":3,\"switcher\":\"ON\"}");
         Page();
         Assert.Equal(day, Prefs.lastEnterChallengeTime);
         AndroidJavaClass.notifications.Clear();

@@ -305,6 +305,17 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void ChapterListAfterTheLastChapterClearGivesBackTheUI()
+    {
+        At(2, 2, 0, 3, 0, 0);
+        WordControl.isChapterClear = true;
+        ChapterList(out _);
+        Assert.False(WordControl.isUIEnable);
+        Engine.Wait(2f);
+        Assert.True(WordControl.isUIEnable);
+    }
+
+    [Fact]
     public void ChapterListStampsChaptersBeforeTheUnlockedOneAndOpensItsPage()
     {
         At(2, 1, 0, 2, 1, 0);

@@ -246,6 +246,13 @@ public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixtu
         Assert.False(results.Last());
         Engine.Wait(10.1f);
         Assert.Equal(2, Count(Output, "[Ads] show banner BOTTOM"));
+
+        // Destroyed through the interface, it loads and shows again.
+        Via(hawk, B, "DestoryBanner");
+        Assert.False(hawk.IsBannerShowing());
+        Via(hawk, B, "LoadAndShowBanner");
+        Engine.Frame();
+        Assert.Equal(3, Count(Output, "[Ads] show banner BOTTOM"));
     }
 
     [Fact]
@@ -404,24 +411,26 @@ public class LoginAdsNotificationTests : GameTest, IClassFixture<GameServerFixtu
         if (normal == NotifyType.Normal_2) Assert.Equal(new object[] { 2, 3 }, n["setupNormalNotify2"].Skip(1));
     }
 
+    // The challenge window's hours count from now: a reminder 3 hours on, one at the later start, none past the end.
     [Theory]
-    [InlineData(true, "ON,ON", 14, 1)]
-    [InlineData(true, "OFF,ON", 7, 1)]
-    [InlineData(true, "OFF,OFF", 0, 1)]
-    [InlineData(false, "ON,ON", 0, 0)]
-    public void Notifications_RegularWeekAndChallengeReminder(bool enabled, string switchers, int regular, int challenge)
+    [InlineData(true, "ON,ON", 14, 0, 26, 3)]
+    [InlineData(true, "OFF,ON", 7, 5, 30, 5)]
+    [InlineData(true, "OFF,OFF", 0, 0, 2, 0)]
+    [InlineData(false, "ON,ON", 0, 0, 26, 0)]
+    public void Notifications_RegularWeekAndChallengeReminder(bool enabled, string switchers, int regular, int start, int end, int hours)
     {
+        int now = DateTime.Now.Hour;
         CUtils.setNotificationEnable(enabled);
         CUtils.setSettingsNotificationRegular("{\"timeX\":12,\"timeY\":20,\"switchers\":\"" + switchers + "\"}");
-        CUtils.setSettingsNotificationChallenge("{\"starttime\":0,\"endtime\":24,\"frequency\":3,\"switcher\":\"ON\"}");
+        CUtils.setSettingsNotificationChallenge("{\"starttime\":" + (now + start) + ",\"endtime\":" + (now + end) + ",\"frequency\":3,\"switcher\":\"ON\"}");
         AndroidJavaClass.notifications.Clear();
 
         LocalNotificationManager.updateNotificationRegular();
         LocalNotificationManager.updateNotificationChallenge();
         var n = AndroidJavaClass.notifications;
         Assert.Equal(regular, n.Keys.Count(k => k.StartsWith("setupRegularNotify@")));
-        Assert.Equal(challenge, n.Keys.Count(k => k == "setupChallengeNotify"));
-        if (challenge == 1) Assert.Equal(3 * 3600000L, (long)n["setupChallengeNotify"][0]);
+        Assert.Equal(hours > 0 ? 1 : 0, n.Keys.Count(k => k == "setupChallengeNotify"));
+        if (hours > 0) Assert.Equal(hours * 3600000L, (long)n["setupChallengeNotify"][0]);
     }
 
     [Fact]

@@ -170,6 +170,7 @@ public class ServerTests : GameTest, IClassFixture<GameServerFixture>
         Assert.Equal(600, CombineDataUtils.getSettingsGlobal().timeInterval);
         Assert.Equal(3f, CombineDataUtils.getSettingsPassedVideo().multipleOfExtraRubyReward);
         Assert.Equal(10, CombineDataUtils.getSettingNotifycationChallenge().starttime);
+        Assert.Equal(48, CombineDataUtils.getSettingNotifycationImportant().frequency);
         Assert.Equal(3, CombineDataUtils.getSettingsUserPath().dailyChallengeLevel);
         Assert.True(MessageManager.inboxTip && MessageManager.settingTip);
         Assert.Equal(101, CombineDataUtils.notice.id);

@@ -354,10 +354,27 @@ public class StartSettingsTests : GameTest
         Assert.True(cover.left.gameObject.activeSelf && cover.right.gameObject.activeSelf && cover.below.gameObject.activeSelf);
         Assert.Equal(new Vector2(800, 100), cover.left.sizeDelta);
         Assert.Equal(new Vector2(100, 560), cover.above.sizeDelta);
+        // A bar as wide as the gap keeps to the next gap.
+        Camera.main.orthographicSize = 1.9f;
+        Engine.Frame();
+        Camera.main.orthographicSize = 2;
+        Engine.Frame();
+        Assert.Equal(new Vector2(100, 560), cover.above.sizeDelta);
         SceneManager.LoadScene(1);
         Engine.Frame();
         Assert.False(cover.left.gameObject.activeSelf || cover.above.gameObject.activeSelf);
         Assert.Equal(new Vector2(100, 400), cover.above.sizeDelta);
+    }
+
+    [Fact]
+    public void CoverDestroyedIsNoLongerRedone()
+    {
+        var cover = MakeCover(4.8f);
+        UnityEngine.Object.Destroy(cover.gameObject);
+        Engine.Frame();
+        Camera.main.orthographicSize = 2;
+        Engine.Frame();
+        Assert.False(cover.left.gameObject.activeSelf);
     }
 
     [Theory]
