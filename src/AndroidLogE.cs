@@ -68,12 +68,13 @@ public class AndroidLogE : MonoBehaviour
     private void ShowLogE()
     {
         string line;
+        Queue<string> queue = GetInstance().Datas;
         // The UI thread dequeues what the Unity thread enqueues, so both hold the queue's lock.
-        lock (Datas)
+        lock (queue)
         {
             // Guards against a post that finds the queue already drained.
-            if (Datas.Count <= 0) return;
-            line = GetInstance().Datas.Dequeue();
+            if (queue.Count <= 0) return;
+            line = queue.Dequeue();
         }
         AndroidJavaClass LogClass = new AndroidJavaClass("android.util.Log");
         AndroidJavaObject tag = new AndroidJavaObject("java.lang.String", "Unity_SystemToast");

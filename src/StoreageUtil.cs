@@ -50,7 +50,6 @@ public class StoreageUtil<T>
             {
                 string json = sr.ReadToEnd();
                 dataContent = JsonUtility.FromJson<T>(json);
-                sr.Close();
             }
         }
         catch (Exception)
