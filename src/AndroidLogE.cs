@@ -80,8 +80,6 @@ public class AndroidLogE : MonoBehaviour
         AndroidJavaObject tag = new AndroidJavaObject("java.lang.String", "Unity_SystemToast");
         AndroidJavaObject obj = new AndroidJavaObject("java.lang.String", line);
         // Writes at error level under the tag "Unity_SystemToast". Filter logcat by that tag.
-        LogClass.CallStatic<int>("e", new object[]{
-            tag,obj
-        });
+        LogClass.CallStatic<int>("e", tag, obj);
     }
 }

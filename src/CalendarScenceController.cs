@@ -15,7 +15,6 @@ public class CalendarScenceController : BaseController
 	public GameObject shareText;
     public List<GameObject> Stars;
     
-	private static TweenCallback hi;
     public static  float ANIM_DETA_TIME         = 0.5f;
     public static  float ANIM_TIME_EACH         = 0.7f;
     public static  float ANIM_START_DELAY_TIME  = 0.2f;

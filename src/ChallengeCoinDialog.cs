@@ -59,7 +59,7 @@ public class ChallengeCoinDialog : Dialog
 
 	private void ReportEvent (string result)
 	{
-		if (hasEventReported == true) {
+		if (hasEventReported) {
 			return;
 		}
 		hasEventReported = true;

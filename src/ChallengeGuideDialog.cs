@@ -18,8 +18,7 @@ public class ChallengeGuideDialog : PageViewDialog
 		}
 		// The label's own text is the format string, so {0} receives the count; the formatted text
 		// replaces it.
-		var countDesc = (string)string.Format (numDesc.text, challengeCount);
-		numDesc.text = countDesc;
+		numDesc.text = string.Format (numDesc.text, challengeCount);
 
 		pageView.OnPageChanged += OnPageChanged;
 		// Logs the first page, which firing no change event, would go unreported otherwise.

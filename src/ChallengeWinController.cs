@@ -197,7 +197,7 @@ public class ChallengeWinController : BaseController
 			}
 			// Coins are added before the animation, so skipping the animation never loses the
 			// reward.
-			CurrencyController.addBalance ((int)score, StatisticsUtil.GOLD_INCREASE_CHALLENGE_WIN);
+			CurrencyController.addBalance (score, StatisticsUtil.GOLD_INCREASE_CHALLENGE_WIN);
 
 
 			int resultNumber = 0;

@@ -66,7 +66,7 @@ public class ChapterClearDialog : Dialog
 
     void Awake()
     {
-        GetComponent<Canvas>().GetComponent<Canvas>().worldCamera = Camera.main;
+        GetComponent<Canvas>().worldCamera = Camera.main;
         progressBar = Progress.GetComponent<ProgressBar>();
         LevelText = Level.GetComponent<Text>();
     }

@@ -76,11 +76,11 @@ public partial class NetWord : NetBase
         {
             if (dataType == WORD_TYPE_DIC)
             {
-                string s = Utils.saveWord(content);
+                Utils.saveWord(content);
             }
             else if (dataType == WORD_TYPE_CHALLENGE)
             {
-                string s = ChallengeUtil.saveWord(content);
+                ChallengeUtil.saveWord(content);
             }
 
         }

@@ -91,7 +91,7 @@ public class RewardedButton : MonoBehaviour, IPairSprite
         {
             // Minutes are rounded up, so 61 seconds left reads as 2min and 30 seconds reads as
             // 1min.
-            TipsText.GetComponent<Text>().text = "You can watch video after " + (Math.Ceiling((double)(secondsLeft / 60f))) + "min";
+            TipsText.GetComponent<Text>().text = "You can watch video after " + Math.Ceiling(secondsLeft / 60f) + "min";
             // Killing the running tween and hiding the tip restarts the one-second popup on every
             // tap instead of stacking tweens.
             Tips.active = false;

@@ -12,7 +12,7 @@ public class SnapScrollRect : MonoBehaviour
 
     Transform Content
     {
-        get { return content != null ? (Transform)content : transform.GetChild(0); }
+        get { return content != null ? content : transform.GetChild(0); }
     }
 
     // count: the furthest the content scrolls; heights: each page's end, summed from the top.

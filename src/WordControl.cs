@@ -33,7 +33,7 @@ public class WordControl : MonoBehaviour
 
         for (int i = 0; i < words.chapter.Count; i++)
         {
-            GameObject prefabs = (GameObject)Instantiate(wordPrefabs);
+            GameObject prefabs = Instantiate(wordPrefabs);
             prefabs.transform.SetParent(this.gameObject.transform);
             prefabs.transform.localScale = new Vector3(1, 1, 1);
             prefabs.transform.localPosition = new Vector3(0, 0, 0);
@@ -58,7 +58,7 @@ public class WordControl : MonoBehaviour
             totalHeight += height;
             heightArrays[i] = totalHeight;
         }
-        GameObject prefabsTest = (GameObject)Instantiate(wordPrefabs);
+        GameObject prefabsTest = Instantiate(wordPrefabs);
         prefabsTest.transform.SetParent(this.gameObject.transform);
         prefabsTest.transform.localScale = new Vector3(1, 1, 1);
         prefabsTest.transform.localPosition = new Vector3(0, 0, 0);
@@ -66,15 +66,15 @@ public class WordControl : MonoBehaviour
         int count = prefabsTest.transform.childCount;
         for (int i = 0; i < count; i++)
         {
-            ((Transform)prefabsTest.transform.GetChild(i)).gameObject.SetActive(false);
+            prefabsTest.transform.GetChild(i).gameObject.SetActive(false);
         }
         totalHeight += 150;
 
-        int snapHeight = (int)((RectTransform)snapScroll.GetComponent<RectTransform>()).rect.size.y;
+        int snapHeight = (int)snapScroll.GetComponent<RectTransform>().rect.size.y;
 
         snapScroll.updatePoints(totalHeight - snapHeight, heightArrays);
 
-        scrollContent.sizeDelta = new Vector2(scrollContent.sizeDelta.x, (float)totalHeight);
+        scrollContent.sizeDelta = new Vector2(scrollContent.sizeDelta.x, totalHeight);
 
 
         snapScroll.SetPage(page);
