@@ -36,7 +36,7 @@ public class ButtonFBRank : MyButton
             }
             else
             {
-                loginManager.FBLogin(setStatus, onSyncFinish, 4);
+                loginManager.FBLogin(setStatus, onSyncFinish, FBLoginManager.FROM_RANK);
             }
         }
     }

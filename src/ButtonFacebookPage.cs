@@ -36,7 +36,7 @@ public class ButtonFacebookPage : MyButton
             }
             else
             {
-                loginManager.FBLogin(setStatus, onSyncFinish, 1);
+                loginManager.FBLogin(setStatus, onSyncFinish, FBLoginManager.FROM_SETTING);
             }
         }
     }

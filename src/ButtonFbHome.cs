@@ -63,7 +63,7 @@ public class ButtonFbHome : MyButton, IPairSprite
         }
         else
         {
-            loginManager.FBLogin(setStatus, onSyncFinish, 2);
+            loginManager.FBLogin(setStatus, onSyncFinish, FBLoginManager.FROM_HOME);
         }
     }
 

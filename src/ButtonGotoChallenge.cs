@@ -15,7 +15,7 @@ public class ButtonGotoChallenge : MyButton
         // toast.
         if (Prefs.levelInTotal <= CombineDataUtils.getSettingsUserPath().dailyChallengeLevel - 1)
         {
-            Toast.instance.ShowMessage("Daily Challenge will be unlocked\n after level " + CombineDataUtils.getSettingsUserPath().dailyChallengeLevel, 1.5f);
+            Toast.instance.ShowMessage(DailyChallenge.CHALLEN_LOCK_TIP + CombineDataUtils.getSettingsUserPath().dailyChallengeLevel, DailyChallenge.UNLOCK_CHALLENGE_TIP_TIME);
             // Returns before the button sound plays.
             return;
         }

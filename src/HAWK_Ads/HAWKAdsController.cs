@@ -819,9 +819,9 @@ namespace HAWK_Ads
         }
 
         public int Value { get; private set; }
-        public static readonly ADS_Type Controller = new ADS_Type(-1);
-        public static readonly ADS_Type Interstitial = new ADS_Type(0);
-        public static readonly ADS_Type RewardVideo = new ADS_Type(1);
-        public static readonly ADS_Type Banner = new ADS_Type(2);
+        public static readonly ADS_Type Controller = new ADS_Type(Controller_val);
+        public static readonly ADS_Type Interstitial = new ADS_Type(Interstitial_val);
+        public static readonly ADS_Type RewardVideo = new ADS_Type(RewardVideo_val);
+        public static readonly ADS_Type Banner = new ADS_Type(Banner_val);
     }
 }
