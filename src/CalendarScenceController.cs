@@ -229,8 +229,8 @@ public class CalendarScenceController : BaseController
 
 			// The age in days comes from the first record only; if it is in the future or more
 			// than 6 days old, every record is cleared.
-			int year = System.DateTime.Now.Subtract (date).Days;
-			if (year < 0 || year > 6) {
+			int ageInDays = System.DateTime.Now.Subtract (date).Days;
+			if (ageInDays < 0 || ageInDays > 6) {
 				Prefs.ClearChallengeRecords ();
 				records = new string[0];
 			}

@@ -57,15 +57,15 @@ public class ChallengeShareHelper : MonoBehaviour
             int count = item.word.Length;
             Rect recet = panObj.GetComponent<RectTransform>().rect;
             float radius = Mathf.Min(recet.width / 2, recet.height / 2);
-            float singleRad = 360f / count;
-            float rad = 90;
+            float stepDegrees = 360f / count;
+            float degrees = 90;
             for (int i = 0; i < count; i++)
             {
-                float radian = rad * Mathf.PI / 180;
+                float radian = degrees * Mathf.PI / 180;
                 float cosA = Mathf.Cos(radian);
                 float sinA = Mathf.Sin(radian);
                 Vector3 localPos = radius * new Vector3(cosA, sinA, 0);
-                rad += singleRad;
+                degrees += stepDegrees;
 
                 Text text = Instantiate<Text>(letter);
                 text.transform.SetParent(panObj.transform);

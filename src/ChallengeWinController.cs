@@ -78,8 +78,8 @@ public class ChallengeWinController : BaseController
 		int challengeLevel = Prefs.getChallengeLevel ();
 
 		var todayId = NetManager.getDayTime ();
-		var list = ChallengeUtil.getWordList().items.Find(x => x.date == todayId);
-		int totalLevel = list.challenges.Count;
+		var challenge = ChallengeUtil.getWordList().items.Find(x => x.date == todayId);
+		int totalLevel = challenge.challenges.Count;
 
 		// With five challenges, levels 1-2 give one star, 3-4 two and 5 three; with any other
 		// count the star count equals the level.
@@ -169,26 +169,26 @@ public class ChallengeWinController : BaseController
 
 		try
 		{
-			string[] animalArray=Prefs.GetChallengeResultList();
+			string[] countsByLength=Prefs.GetChallengeResultList();
 			
-			if (animalArray==null) {
+			if (countsByLength==null) {
 				return;
 			}
 			int score = 0;
 			// Category i pairs with WordCounts[i], ScoreItems[i] and SCORE[i]; a category beyond
 			// SCORE earns nothing.
-			for (int i = 0; i < animalArray.Length; i++) {
-				if (i< animalArray.Length) {
-					int count = int.Parse(animalArray[i]);
+			for (int i = 0; i < countsByLength.Length; i++) {
+				if (i< countsByLength.Length) {
+					int count = int.Parse(countsByLength[i]);
 
-					GameObject ff=WordCounts[i];
+					GameObject countLabel=WordCounts[i];
 
 					if (scoreSequence==null) {
 						scoreSequence=DOTween.Sequence();
 					}
 					scoreSequence.Insert(DELAY_TIME*2+EACH_ITEM_DELAY_TIME*i,ScoreItems[i].GetComponent<Transform>().DOScale(Vector3.one,EACH_ITEM_TIME));
 					
-					ff.GetComponent<Text>().text=""+count;
+					countLabel.GetComponent<Text>().text=""+count;
 
 					if (i < SCORE.Count) {
 						score += SCORE[i]*count;
@@ -204,7 +204,7 @@ public class ChallengeWinController : BaseController
 
 
 			// Count-up waits until every row has scaled in, plus a short pause.
-			Tween tween=DOTween.To (() => resultNumber, x =>  resultNumber = x, score, SCORE_NUMBER_ANIM_TIME).SetDelay(DELAY_TIME+EACH_ITEM_TIME+EACH_ITEM_DELAY_TIME*animalArray.Length+RESULT_ANIM_DELAY_TIME).OnStart (()=>{
+			Tween tween=DOTween.To (() => resultNumber, x =>  resultNumber = x, score, SCORE_NUMBER_ANIM_TIME).SetDelay(DELAY_TIME+EACH_ITEM_TIME+EACH_ITEM_DELAY_TIME*countsByLength.Length+RESULT_ANIM_DELAY_TIME).OnStart (()=>{
 				Sound.instance.Play(Sound.Others.daily_bonus);
 
 			});
@@ -270,8 +270,8 @@ public class ChallengeWinController : BaseController
 
 		// Fewer than three stars today leads to the next challenge; three or more goes to the
 		// other scene.
-		int challengeLevel = Prefs.getChallengeStars ();
-		if (challengeLevel < 3) {
+		int challengeStars = Prefs.getChallengeStars ();
+		if (challengeStars < 3) {
 			Debug.Log ("OnNextClicked");
 			MainController.setPageType (2);
 

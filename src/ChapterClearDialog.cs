@@ -152,8 +152,8 @@ public class ChapterClearDialog : Dialog
         string path = Application.persistentDataPath + "/share.jpg";
         if (!System.IO.File.Exists(path))
         {
-            byte[] pngData = texture.EncodeToJPG();
-            System.IO.File.WriteAllBytes(path, pngData);
+            byte[] jpgData = texture.EncodeToJPG();
+            System.IO.File.WriteAllBytes(path, jpgData);
         }
         return path;
     }
@@ -459,10 +459,10 @@ public class ChapterClearDialog : Dialog
         // The source label depends on whether the video reward was earned.
         if (videoWatched)
         {
-            Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
-            dictionary2.Add("From", StatisticsUtil.GOLD_INCREASE_PASS);
-            dictionary2.Add("Number", ruby + "");
-            Umeng.Analytics.Event("51", dictionary2);
+            Dictionary<string, string> umengParam = new Dictionary<string, string>();
+            umengParam.Add("From", StatisticsUtil.GOLD_INCREASE_PASS);
+            umengParam.Add("Number", ruby + "");
+            Umeng.Analytics.Event("51", umengParam);
             Dictionary<string, object> facebookParam = new Dictionary<string, object>();
             facebookParam.Add("From", StatisticsUtil.GOLD_INCREASE_PASS);
             FacebookUtil.LogAppEvent("coin_add", (float)ruby, facebookParam);

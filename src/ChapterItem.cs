@@ -55,21 +55,21 @@ public class ChapterItem : MonoBehaviour
             Section section = chapter.section [i];
             // Pooled items keep an old transform state, so scale and position are reset after
             // parenting.
-            GameObject chapterItem = PathologicalGames.PoolManager.Pools["UI"].Spawn("WordItem").gameObject;
-            chapterItem.transform.SetParent(list);
-            chapterItem.transform.localScale = Vector3.one;
-            chapterItem.transform.localPosition = Vector3.zero;
-            chapterItem.transform.Find("Name").GetComponent<Text>().text = section.title;
+            GameObject wordItem = PathologicalGames.PoolManager.Pools["UI"].Spawn("WordItem").gameObject;
+            wordItem.transform.SetParent(list);
+            wordItem.transform.localScale = Vector3.one;
+            wordItem.transform.localPosition = Vector3.zero;
+            wordItem.transform.Find("Name").GetComponent<Text>().text = section.title;
             // Only the unlocked section, with the flag set by the clear dialog, becomes current.
             // On a chapter clear its activation is left to a later ActiveSection call.
             if (WorldItem.isActiveSection && chapterIndex == Prefs.unlockedWorld && i == Prefs.unlockedSubWorld)
             {
-                currentPlayItem = chapterItem.GetComponent<WorldItem>();
+                currentPlayItem = wordItem.GetComponent<WorldItem>();
                 if(!WordControl.isChapterClear) {
                     ActiveSection();
                 }
             }
-            chapterItem.SendMessage("SpawnStart");
+            wordItem.SendMessage("SpawnStart");
         }
         return height;
     }

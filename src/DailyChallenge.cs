@@ -70,10 +70,10 @@ public class DailyChallenge
             // word must start with.
             string answer = line.answer.Replace("*", string.Empty).Replace("-", string.Empty);
             //选择挑战词
-            string hintCh = getChallengeCharacter(answer, Prefs.challengeHintTotalNum);
+            string hintWord = getChallengeWord(answer, Prefs.challengeHintTotalNum);
             // A result no longer than the letters shown means no word is left to reveal on this
             // line (the chosen word is already fully revealed), so the hint moves on to the next line.
-            if (hintCh.Length <= answer.Length)
+            if (hintWord.Length <= answer.Length)
             {
                 //已经显示提示答案
                 if (Prefs.challengeHintProgress == Prefs.challengeProgress)
@@ -84,11 +84,11 @@ public class DailyChallenge
             }
             else
             {
-                if (hintCh != null && hintCh != string.Empty)
+                if (hintWord != null && hintWord != string.Empty)
                 {
                     // Reveals the single letter just after the letters already shown, e.g. answer
                     // "ca" and word "cat" shows "t".
-                    line.showChallengeHint(hintCh.Substring(answer.Length,1), Prefs.challengeHintTotalNum);
+                    line.showChallengeHint(hintWord.Substring(answer.Length,1), Prefs.challengeHintTotalNum);
                     wordRegion.challengeDesc.gameObject.SetActive(false);
                 }
             }
@@ -105,7 +105,7 @@ public class DailyChallenge
     /// Picks an unfound word from the list that starts with startCh and has chNum letters, or
     /// returns an empty string if none fits.
     /// </summary>
-    string getChallengeCharacter(string startCh, int chNum)
+    string getChallengeWord(string startCh, int chNum)
     {
         List<string> findWords = new List<string>();
         foreach (string word in challengeWords)
@@ -146,7 +146,7 @@ public class DailyChallenge
         if (chNum == 0)
         {
             //找出这个几个字母单词
-            List<int> anNum = new List<int>();
+            List<int> lengths = new List<int>();
             // Lengths run from 2 up to the challenge word's length; a length counts only if some
             // unfound word has it.
             for (int j = 2; j <= challengeItem.word.Length; j++)
@@ -155,13 +155,13 @@ public class DailyChallenge
                 List<string> words = filterWords.FindAll((x) => { return x.Length == j; });
                 if (words.Count != 0)
                 {
-                    anNum.Add(j);
+                    lengths.Add(j);
                 }
             }
 
-            if (anNum.Count > 0)
+            if (lengths.Count > 0)
             {
-                chNum = getChallengeNumber(anNum);
+                chNum = getChallengeNumber(lengths);
                 Prefs.challengeHintTotalNum = chNum;
             }
         }
@@ -182,7 +182,7 @@ public class DailyChallenge
     /// <summary>
     /// Weighted random choice among the available lengths, using the rule for that many lengths.
     /// </summary>
-    private int getChallengeNumber(List<int> anNum)
+    private int getChallengeNumber(List<int> lengths)
     {
         if (challengeRule == null)
         {
@@ -192,7 +192,7 @@ public class DailyChallenge
 
         // Rules are indexed by how many lengths are available, so the json must hold at least as
         // many rules as the longest possible list.
-        var rule = challengeRule.rules[anNum.Count - 1];
+        var rule = challengeRule.rules[lengths.Count - 1];
 
         int value = new System.Random().Next(100);
 
@@ -209,17 +209,17 @@ public class DailyChallenge
 
         // If the percents sum to 100 or less and the roll lands past the last total, the first
         // length is used.
-        int remind = 0;
+        int chosen = 0;
         for (int i = 0; i < values.Count; i++)
         {
             if (value < values[i])
             {
-                remind = i;
+                chosen = i;
                 break;
             }
         }
 
-        return anNum[remind];
+        return lengths[chosen];
     }
 
     //save challenge progress

@@ -64,9 +64,9 @@ public class ExtraWordUtil
         
     }
 
-    static string[] loadExtraWords(string jsonPath)
+    static string[] loadExtraWords(string resourcePath)
     {
-        string jsonString = Resources.Load<TextAsset>(jsonPath).text;
-        return jsonString.Split(new char[]{'\r' , '\n'}, System.StringSplitOptions.RemoveEmptyEntries);
+        string text = Resources.Load<TextAsset>(resourcePath).text;
+        return text.Split(new char[]{'\r' , '\n'}, System.StringSplitOptions.RemoveEmptyEntries);
     }
 }

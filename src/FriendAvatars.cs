@@ -25,10 +25,10 @@ public class FriendAvatars : MonoBehaviour {
 		int index = 0;
 		// Counts how many friends share each level, so each row can be centred. Levels outside
 		// 1..50 are not counted.
-		int[] maxLevels = new int[50];
+		int[] friendsOnLevel = new int[50];
 		foreach (var level in levelList) {
 			if (level >= 1 && level <= 50) {
-				maxLevels [level - 1]++;
+				friendsOnLevel [level - 1]++;
 			}
 		}
 
@@ -46,7 +46,7 @@ public class FriendAvatars : MonoBehaviour {
 				friend.transform.SetParent (transform);
 				// Example: three friends on one level get x offsets of 0.1 * (-1 + 0, 1, 2), which
 				// is -0.1, 0 and 0.1 around the node.
-				friend.transform.position = levelsPos.position + new Vector3 (0.1f * (-(maxLevels [lvl - 1] - 1) / 2.0f + xIndex [lvl - 1]), 0);
+				friend.transform.position = levelsPos.position + new Vector3 (0.1f * (-(friendsOnLevel [lvl - 1] - 1) / 2.0f + xIndex [lvl - 1]), 0);
 				friend.transform.localScale = Vector3.one;
 				var fa = friend.GetComponent<FriendAvatar> ();
 				fa.url = avatar;

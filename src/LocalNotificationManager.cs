@@ -551,8 +551,8 @@ public class LocalNotificationManager
 		} 
 		else 
 		{
-			CombineDataInfo.NotificationSetting notificationNormal = CombineDataUtils.getSettingNotifycationImportant();
-			if (!notificationNormal.isSwitcherOn()) 
+			CombineDataInfo.NotificationSetting notificationImportant = CombineDataUtils.getSettingNotifycationImportant();
+			if (!notificationImportant.isSwitcherOn()) 
 			{
 			Debug.Log("NotificationImportant:switcher is off");
 				return NotifyType.None;
@@ -561,7 +561,7 @@ public class LocalNotificationManager
 			{
 				Debug.Log("updateNotificationImportant");
 				//計算下個通知的時間
-				long delay = detemineNotificationDelay(notificationNormal);
+				long delay = detemineNotificationDelay(notificationImportant);
 				// A balance below COIN_LIMIT (60) picks Important_1. Otherwise the hint with
 				// letters is used.
 				if (CurrencyController.GetBalance() < COIN_LIMIT) 

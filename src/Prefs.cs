@@ -67,7 +67,7 @@ public static class Prefs
     // The day's challenge state: reset when the date changes.
     static readonly string[] CHALLENGE_KEYS = { "challenge_level", "challenge_progress", "challenge_hint_progress", "challenge_hint_total_num" };
 
-    static string Day(string key)
+    static string DailyKey(string key)
     {
         string today = NetManager.getDayTime();
         if (CPlayerPrefs.GetString("challenge_day", string.Empty) != today)
@@ -78,11 +78,11 @@ public static class Prefs
         return key;
     }
 
-    public static int getChallengeLevel() { return GetInt(Day("challenge_level")); }
-    public static void SetChallengeLevel(int level) { CPlayerPrefs.SetInt(Day("challenge_level"), level); }
-    public static int challengeProgress { get { return GetInt(Day("challenge_progress")); } set { CPlayerPrefs.SetInt(Day("challenge_progress"), value); } }
-    public static int challengeHintProgress { get { return GetInt(Day("challenge_hint_progress")); } set { CPlayerPrefs.SetInt(Day("challenge_hint_progress"), value); } }
-    public static int challengeHintTotalNum { get { return GetInt(Day("challenge_hint_total_num")); } set { CPlayerPrefs.SetInt(Day("challenge_hint_total_num"), value); } }
+    public static int getChallengeLevel() { return GetInt(DailyKey("challenge_level")); }
+    public static void SetChallengeLevel(int level) { CPlayerPrefs.SetInt(DailyKey("challenge_level"), level); }
+    public static int challengeProgress { get { return GetInt(DailyKey("challenge_progress")); } set { CPlayerPrefs.SetInt(DailyKey("challenge_progress"), value); } }
+    public static int challengeHintProgress { get { return GetInt(DailyKey("challenge_hint_progress")); } set { CPlayerPrefs.SetInt(DailyKey("challenge_hint_progress"), value); } }
+    public static int challengeHintTotalNum { get { return GetInt(DailyKey("challenge_hint_total_num")); } set { CPlayerPrefs.SetInt(DailyKey("challenge_hint_total_num"), value); } }
 
     public static int getChallengeStars() { return StarsForLevel(getChallengeLevel()); }
 

@@ -141,14 +141,14 @@ public class ShopDialog : Dialog
                 // 获得这d一个挑战单
                 string date = NetManager.getDayTime();
                 // Null when no challenge entry has today's date, which skips the guide.
-                Challenge todayChallengeList = ChallengeUtil.getWordList().items.Find((x) => { return x.date == date; });
+                Challenge todayChallenge = ChallengeUtil.getWordList().items.Find((x) => { return x.date == date; });
 
                 if (DialogFrom.NoCoins.ToString().Equals(from)
                 && Prefs.levelInTotal > CombineDataUtils.getSettingsUserPath().dailyChallengeLevel - 1)
                 {
                     if (new DateTime(Prefs.lastDailyChallengeGuideShowTime).Date != DateTime.Today 
-                    && todayChallengeList != null
-                        && Prefs.getChallengeLevel() < todayChallengeList.challenges.Count)
+                    && todayChallenge != null
+                        && Prefs.getChallengeLevel() < todayChallenge.challenges.Count)
                     {
                         DialogController.instance.ShowDialog(
                         DialogType.ChallengeCoin, DialogShow.REPLACE_CURRENT,

@@ -15,10 +15,10 @@ public class SnapScrollRect : MonoBehaviour
         get { return content != null ? content : transform.GetChild(0); }
     }
 
-    // count: the furthest the content scrolls; heights: each page's end, summed from the top.
-    public void updatePoints(int count, int[] heights)
+    // maxScroll: the furthest the content scrolls; heights: each page's end, summed from the top.
+    public void updatePoints(int maxScroll, int[] heights)
     {
-        maxOffset = Math.Max(count, 0);
+        maxOffset = Math.Max(maxScroll, 0);
         points = heights ?? new int[0];
     }
 

@@ -54,11 +54,11 @@ public class UnlockChallenge : Dialog {
 		}
 	}
 
-	private void addStatistics (string from)
+	private void addStatistics (string click)
 	{
 		string eventName = "DailyChallenge_Unlock_POPUP";
 		Dictionary<string, object> parameters = new Dictionary<string, object> ();
-		parameters.Add ("click", from);
+		parameters.Add ("click", click);
 		parameters.Add ("from", "dailyChallengeUnlock");
 		parameters.Add ("level", level);
 		FacebookUtil.LogAppEvent (eventName, parameters: parameters);

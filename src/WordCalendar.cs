@@ -42,9 +42,9 @@ public class WordCalendar : MonoBehaviour
             Text day = days[d - 1];
             int cell = offset + d - 1;
             day.transform.localPosition = new Vector3((cell % 7 - 3) * cellWidth, -(cell / 7) * cellHeight, 0);
-            DateTime date1 = month.AddDays(d - 1);
-            bool today = date1.Date == DateTime.Now.Date;
-            SetDay(d, today ? CalendarScenceController.GetTodayAnimedStar() : Stars(date1));
+            DateTime dayDate = month.AddDays(d - 1);
+            bool today = dayDate.Date == DateTime.Now.Date;
+            SetDay(d, today ? CalendarScenceController.GetTodayAnimedStar() : Stars(dayDate));
         }
         for (int d = count; d < days.Count; d++) days[d].gameObject.SetActive(false);
         if (onMonthChanged != null) onMonthChanged(month);
