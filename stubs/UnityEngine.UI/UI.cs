@@ -40,6 +40,6 @@ public partial class Button : Selectable
 
 public partial class ScrollRect : MonoBehaviour
 {
-    float _v = 1;
-    public float verticalNormalizedPosition { get => _v; set => _v = Mathf.Clamp01(value); }
+    float _verticalPosition = 1;
+    public float verticalNormalizedPosition { get => _verticalPosition; set => _verticalPosition = Mathf.Clamp01(value); }
 }

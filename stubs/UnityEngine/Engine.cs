@@ -9,12 +9,12 @@ using System.Reflection;
 namespace UnityEngine;
 
 public class YieldInstruction { }
-public sealed partial class WaitForSeconds : YieldInstruction { internal readonly float s; public WaitForSeconds(float seconds) { s = seconds; } }
+public sealed partial class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 public sealed partial class WaitForEndOfFrame : YieldInstruction { }
 public sealed partial class Coroutine : YieldInstruction
 {
     internal MonoBehaviour owner;
-    internal readonly Stack<IEnumerator> st = new Stack<IEnumerator>();
+    internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
     internal object wait;
     internal double until;
     internal int frame;
@@ -23,8 +23,8 @@ public sealed partial class Coroutine : YieldInstruction
 
 public static partial class Time
 {
-    internal static double t;
-    public static float realtimeSinceStartup => (float)t;
+    internal static double elapsed;
+    public static float realtimeSinceStartup => (float)elapsed;
     public static float deltaTime => 1f / 30;
     public static int frameCount { get; internal set; }
 }
@@ -51,7 +51,7 @@ public static partial class Engine
 {
     internal static readonly List<GameObject> all = new List<GameObject>();
     internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-    internal static readonly List<Coroutine> cos = new List<Coroutine>();
+    internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
     static readonly List<MonoBehaviour> starts = new List<MonoBehaviour>();
     static readonly List<Object> doomed = new List<Object>();
     static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -76,10 +76,10 @@ public static partial class Engine
         RunCoroutines();
         foreach (var d in doomed.ToArray()) { doomed.Remove(d); Kill(d); }
         inFrame = eof = false;
-        Time.t += Time.deltaTime;
+        Time.elapsed += Time.deltaTime;
     }
     public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
-    public static void Wait(float seconds) { var end = Time.t + seconds - 1e-6; while (Time.t < end) Frame(); }
+    public static void Wait(float seconds) { var end = Time.elapsed + seconds - 1e-6; while (Time.elapsed < end) Frame(); }
     public static void PressKey(KeyCode k) => Input.Press(k);
     public static void Tap() => Input.Tap();
     public static void Pause(bool paused) { foreach (var b in behaviours.ToArray()) if (!b._dead && b._awoken) Send(b, "OnApplicationPause", new object[] { paused }); }
@@ -87,8 +87,8 @@ public static partial class Engine
     public static void Reset()
     {
         for (int pass = 0; pass < 3 && all.Count > 0; pass++) foreach (var g in all.ToArray()) if (g._tr._parent == null) Kill(g);
-        all.Clear(); behaviours.Clear(); cos.Clear(); starts.Clear(); doomed.Clear();
-        Time.t = 0; Time.frameCount = 0;
+        all.Clear(); behaviours.Clear(); coroutines.Clear(); starts.Clear(); doomed.Clear();
+        Time.elapsed = 0; Time.frameCount = 0;
         Input.Clear();
         SceneManagement.SceneManager.ResetScene();
         PlayerPrefs.Reload();
@@ -175,17 +175,17 @@ public static partial class Engine
             return null;
         }
         var c = new Coroutine { owner = b };
-        c.st.Push(e);
-        cos.Add(c);
+        c.stack.Push(e);
+        coroutines.Add(c);
         Step(c);
         return c;
     }
 
     static void Step(Coroutine c)
     {
-        while (c.st.Count > 0 && !c.done)
+        while (c.stack.Count > 0 && !c.done)
         {
-            var e = c.st.Peek();
+            var e = c.stack.Peek();
             bool more;
             try { more = e.MoveNext(); }
             catch (Exception ex)
@@ -194,12 +194,12 @@ public static partial class Engine
                 Report(c.owner.GetType().Name, n.StartsWith("<") && i > 0 ? n.Substring(1, i - 1) : n, ex);
                 break;
             }
-            if (!more) { c.st.Pop(); continue; }
+            if (!more) { c.stack.Pop(); continue; }
             var y = e.Current;
-            if (y is IEnumerator ie) { c.st.Push(ie); continue; }
+            if (y is IEnumerator ie) { c.stack.Push(ie); continue; }
             c.wait = y;
             c.frame = Time.frameCount + (y is WaitForEndOfFrame && inFrame && !eof ? 0 : 1);
-            if (y is WaitForSeconds w) c.until = Time.t + w.s;
+            if (y is WaitForSeconds w) c.until = Time.elapsed + w.seconds;
             return;
         }
         c.done = true;
@@ -207,23 +207,23 @@ public static partial class Engine
 
     static void RunCoroutines()
     {
-        foreach (var c in cos.ToArray())
+        foreach (var c in coroutines.ToArray())
         {
             if (c.done) continue;
             if (!c.owner || !c.owner._go.activeInHierarchy) { c.done = true; continue; }
             if ((c.wait is WaitForEndOfFrame) != eof || Time.frameCount < c.frame) continue;
             bool ready = c.wait switch
             {
-                WaitForSeconds _ => Time.t >= c.until - 1e-6,
+                WaitForSeconds _ => Time.elapsed >= c.until - 1e-6,
                 Coroutine o => o.done,
                 _ => true
             };
             if (ready) Step(c);
         }
-        cos.RemoveAll(c => c.done);
+        coroutines.RemoveAll(c => c.done);
     }
 
-    internal static void StopAll(MonoBehaviour b) { foreach (var c in cos) if (c.owner == b) c.done = true; }
+    internal static void StopAll(MonoBehaviour b) { foreach (var c in coroutines) if (c.owner == b) c.done = true; }
 
     static bool Doomed(MonoBehaviour b)
     {

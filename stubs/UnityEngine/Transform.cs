@@ -9,8 +9,8 @@ public partial class Transform : Component
 {
     internal Transform _parent;
     internal readonly List<Transform> _kids = new List<Transform>();
-    internal Vector3 _lp, _ls = Vector3.one;
-    internal Quaternion _lr = Quaternion.identity;
+    internal Vector3 _localPosition, _localScale = Vector3.one;
+    internal Quaternion _localRotation = Quaternion.identity;
 
     public Transform root => _parent == null ? this : _parent.root;
     public int childCount => _kids.Count;
@@ -26,7 +26,7 @@ public partial class Transform : Component
         p?._kids.Add(this);
         position = wp; rotation = wr;
         var ps = p == null ? Vector3.one : p.lossyScale;
-        _ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+        _localScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
         Engine.Refresh(_go);
     }
     static float Div(float a, float b) => b == 0 ? 0 : a / b;
@@ -44,32 +44,32 @@ public partial class Transform : Component
         return t;
     }
 
-    public Vector3 localPosition { get => _lp; set => _lp = value; }
-    public Quaternion localRotation { get => _lr; set => _lr = value; }
-    public Vector3 localScale { get => _ls; set => _ls = value; }
-    public Vector3 localEulerAngles => _lr.eulerAngles;
-    public Vector3 lossyScale => _parent == null ? _ls : Vector3.Scale(_parent.lossyScale, _ls);
+    public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
+    public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
+    public Vector3 localScale { get => _localScale; set => _localScale = value; }
+    public Vector3 localEulerAngles => _localRotation.eulerAngles;
+    public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
     public Vector3 position
     {
-        get => _parent == null ? _lp : _parent.TransformPoint(_lp);
-        set => _lp = _parent == null ? value : _parent.InverseTransformPoint(value);
+        get => _parent == null ? _localPosition : _parent.TransformPoint(_localPosition);
+        set => _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
     }
     public Quaternion rotation
     {
-        get => _parent == null ? _lr : _parent.rotation * _lr;
-        set => _lr = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
+        get => _parent == null ? _localRotation : _parent.rotation * _localRotation;
+        set => _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
     }
 
     public Vector3 TransformPoint(Vector3 p)
     {
-        var v = _lp + _lr * Vector3.Scale(_ls, p);
+        var v = _localPosition + _localRotation * Vector3.Scale(_localScale, p);
         return _parent == null ? v : _parent.TransformPoint(v);
     }
     public Vector3 InverseTransformPoint(Vector3 p)
     {
         if (_parent != null) p = _parent.InverseTransformPoint(p);
-        var v = Quaternion.Inverse(_lr) * (p - _lp);
-        return new Vector3(Div(v.x, _ls.x), Div(v.y, _ls.y), Div(v.z, _ls.z));
+        var v = Quaternion.Inverse(_localRotation) * (p - _localPosition);
+        return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
     }
 }
 
@@ -79,7 +79,7 @@ public partial class RectTransform : Transform
 
     public Vector2 sizeDelta { get => _size; set => _size = value; }
     public Vector2 pivot { get => _pivot; set => _pivot = value; }
-    public Vector2 anchoredPosition { get => new Vector2(_lp.x, _lp.y); set { _lp.x = value.x; _lp.y = value.y; } }
+    public Vector2 anchoredPosition { get => new Vector2(_localPosition.x, _localPosition.y); set { _localPosition.x = value.x; _localPosition.y = value.y; } }
     public Rect rect => new Rect(-_pivot.x * _size.x, -_pivot.y * _size.y, _size.x, _size.y);
     public Vector2 offsetMin
     {
@@ -93,6 +93,6 @@ public partial class RectTransform : Transform
     }
     internal void CopyFrom(RectTransform s)
     {
-        _lp = s._lp; _lr = s._lr; _ls = s._ls; _size = s._size; _pivot = s._pivot;
+        _localPosition = s._localPosition; _localRotation = s._localRotation; _localScale = s._localScale; _size = s._size; _pivot = s._pivot;
     }
 }
